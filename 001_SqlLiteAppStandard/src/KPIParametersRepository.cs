@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
+using System.Linq;
+using TestXamarinApp.Interfaces;
+using TestXamarinApp.Model;
+
+namespace SqlLiteApp.Standard
+{
+
+    public class KPIParametersRepository : IKPIParametersRepository
+    {
+
+        private readonly DrabetixContext _drabetixContext;
+
+        public KPIParametersRepository(string dbPath)
+        {
+            string _dbPath = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments),
+            "DrabetixDB.db");
+
+            _drabetixContext = new DrabetixContext(_dbPath);
+        }
+
+        public async Task<bool> Add(List<KPIParameters> KPIParameters)
+        {
+            bool isAdded = false;
+            try
+            {
+                foreach(var item in KPIParameters)
+                {
+                    var kpiModel = await _drabetixContext.AddAsync(item);
+                    isAdded = (kpiModel.State == EntityState.Added);
+                }
+                await _drabetixContext.SaveChangesAsync();
+                return isAdded;
+            }
+            catch (Exception ex)
+            {
+                ex.InnerException?.ToString();
+                return false;
+            }
+        }
+
+        public async Task<List<KPIParameters>> Get()
+        {
+            try
+            {
+                return await _drabetixContext.KPIParametersModel.ToListAsync();
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+                return null;
+            }
+        }
+
+        public async Task<KPIParameters> GetById(long Id)
+        {
+            return await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == Id);
+        }
+
+        public async Task<List<KPIParameters>> GetBySEId(long Id)
+        {
+            return await _drabetixContext.KPIParametersModel.ToListAsync();
+        }
+
+        public Task<IEnumerable<KPIParameters>> Query(Func<KPIParameters, bool> predicate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public async Task<bool> Remove(long Id)
+        {
+            try
+            {
+                var exp = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == Id);
+                var removeEmployeeModel = _drabetixContext.Remove(exp);
+                await _drabetixContext.SaveChangesAsync();
+
+                return removeEmployeeModel.State == EntityState.Deleted;
+            }
+            catch (Exception ex)
+            {
+                return false;
+            }
+        }
+
+        public async Task<bool> Update(KPIParameters parameters)
+        {
+            try
+            {
+                var exp = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == parameters.Id);
+                if (exp != null)
+                    if (_drabetixContext.Remove(exp) != null)
+                        await _drabetixContext.SaveChangesAsync();
+
+                if ((await _drabetixContext.AddAsync(parameters)).State == EntityState.Added)
+                    await _drabetixContext.SaveChangesAsync();
+                return true;
+
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+                return false;
+            }
+        }
+    }
+}

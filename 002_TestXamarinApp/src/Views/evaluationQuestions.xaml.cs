@@ -1,0 +1,35 @@
+using TestXamarinApp.ViewModels;
+using TestXamarinApp.Model;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TestXamarinApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class evaluationQuestions : ContentPage
+	{
+        Model.Questions qs;
+        string q;
+           
+		public evaluationQuestions (Model.SkillMatrics skillMatrics)
+		{
+			InitializeComponent ();
+             // The page binds to the view model, so the list, save and home commands come from it.
+             BindingContext = new EvaluationQuestionViewModel(skillMatrics);
+		}
+
+        void lst_questions_ItemTapped(object sender, Xamarin.Forms.ItemTappedEventArgs e)
+        {
+            if (e.Item == null)
+            {
+                return;
+            }
+
+            qs =(TestXamarinApp.Model.Questions) e.Item;
+
+            ((ListView)sender).SelectedItem = null;
+        }
+               
+      
+	}
+}
