@@ -87,6 +87,11 @@ namespace SqlLiteApp.Standard
 
         }
 
+        public async Task<IEnumerable<Answers>> Query(Func<Answers, bool> predicate)
+        {
+            return (await _drabetixContext.answersModel.ToListAsync()).Where(predicate).ToList();
+        }
+
         /// <summary>
         /// When no row has this Id, obj is null, Remove throws and the catch returns false.
         /// </summary>

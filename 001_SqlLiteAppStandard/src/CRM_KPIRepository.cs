@@ -89,6 +89,11 @@ namespace SqlLiteApp.Standard
             return await _drabetixContext.cRM_KPIModels.FirstOrDefaultAsync(x => x.Id == Id);
         }
 
+        public async Task<IEnumerable<CRM_KPIModel>> Query(Func<CRM_KPIModel, bool> predicate)
+        {
+            return (await _drabetixContext.cRM_KPIModels.ToListAsync()).Where(predicate).ToList();
+        }
+
         /// <summary>
         /// An unknown Id gives a null entity, which makes Remove throw and returns false.
         /// </summary>

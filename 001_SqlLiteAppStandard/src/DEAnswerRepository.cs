@@ -84,6 +84,11 @@ namespace SqlLiteApp.Standard
 
         }
 
+        public async Task<IEnumerable<DEAnswers>> Query(Func<DEAnswers, bool> predicate)
+        {
+            return (await _drabetixContext.DEAnswers.ToListAsync()).Where(predicate).ToList();
+        }
+
         /// <summary>
         /// An unknown Id gives a null entity, which makes Remove throw and returns false.
         /// </summary>

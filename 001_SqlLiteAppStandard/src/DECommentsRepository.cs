@@ -73,6 +73,11 @@ namespace SqlLiteApp.Standard
             return await _drabetixContext.DECommentsModel.FirstOrDefaultAsync(x => x.Id == Id);
         }
 
+        public async Task<IEnumerable<DEComments>> Query(Func<DEComments, bool> predicate)
+        {
+            return (await _drabetixContext.DECommentsModel.ToListAsync()).Where(predicate).ToList();
+        }
+
         /// <summary>
         /// An unknown Id gives a null entity, which makes Remove throw and returns false.
         /// </summary>

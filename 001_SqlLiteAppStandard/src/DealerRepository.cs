@@ -90,6 +90,11 @@ namespace SqlLiteApp.Standard
             return await _drabetixContext.dealerModels.FirstOrDefaultAsync(x => x.Id == Id);
         }
 
+        public async Task<IEnumerable<DealerModel>> Query(Func<DealerModel, bool> predicate)
+        {
+            return (await _drabetixContext.dealerModels.ToListAsync()).Where(predicate).ToList();
+        }
+
         /// <summary>
         /// An unknown Id gives a null entity, which makes Remove throw and returns false.
         /// </summary>

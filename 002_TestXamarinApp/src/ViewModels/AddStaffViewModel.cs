@@ -17,7 +17,6 @@ using Plugin.Share;
 using Plugin.Share.Abstractions;
 using System.Net.Http;
 using ImageCircle.Forms.Plugin.Abstractions;
-using TestXamarinApp.Popup;
 
 namespace TestXamarinApp.ViewModels
 {
@@ -29,7 +28,8 @@ namespace TestXamarinApp.ViewModels
     {
         private IEmployeeRepository _employeeRepository;
         private IScheduleSupportModelRepository _scheduleSupportModelRepository;
-        private int dealerId, dealerName;
+        private int dealerId, scheduleId;
+        private string dealerName;
         private string _employeeName;
         private string _employeeCode;
         private string _employeeRole;
@@ -47,7 +47,7 @@ namespace TestXamarinApp.ViewModels
         {
             get; set;
         }
-        public string EmployeeRole
+        public EmployeeModel EmployeeRole
         {
             get; set;
         }
@@ -55,10 +55,10 @@ namespace TestXamarinApp.ViewModels
         {
             get; set;
         }
-        public string JoiningDate
+        public DateTime JoiningDate
         {
             get; set;
-        }
+        } = DateTime.Now;
         public string MobileNumber
         {
             get; set;
@@ -82,8 +82,8 @@ namespace TestXamarinApp.ViewModels
             _scheduleSupportModelRepository = myInterface.scheduleSupportModelRepository();
         }
         /// <summary>
-        /// Takes the dealer from the first schedule whose currentSchedule is "Active". dealerId
-        /// stays 0 until this finishes, and also stays 0 when the repository returns null.
+        /// Takes the dealer and schedule from the first schedule whose currentSchedule is "Active".
+        /// dealerId stays 0 until this finishes, and also stays 0 when the repository returns null.
         /// </summary>
         public async void getSupportData()
         {
@@ -92,6 +92,8 @@ namespace TestXamarinApp.ViewModels
             {
                 var activeSchedule = ScheduleSupportList.FirstOrDefault(x => x.currentSchedule == "Active");
                 dealerId = activeSchedule.DealerId;
+                scheduleId = activeSchedule.ScheduleId;
+                dealerName = activeSchedule.DealerName;
 
             }
         }
@@ -108,11 +110,13 @@ namespace TestXamarinApp.ViewModels
                 DealerId = dealerId,
                 EmployeeName = EmployeeName,
                 EmployeeCode = EmployeeCode,
+                GLMSId = GLMSID,
                 Email = EmailID,
                 Photo = Photo,
                 Mobile = MobileNumber,
-                JoiningDate = JoiningDate,
-                Designation = EmployeeRole,
+                JoiningDate = JoiningDate.ToString("dd-MM-yyyy"),
+                Designation = EmployeeRole?.Designation,
+                ScheduleId = scheduleId,
                 City = "Delhi",
                 IsSales = "AS",
                 Rec_State = "I",
@@ -122,7 +126,7 @@ namespace TestXamarinApp.ViewModels
         }
         /// <summary>
         /// Each read creates a new Command. The list is rebuilt just before Add, so the saved
-        /// record holds the form values at the moment of the tap.
+        /// record holds the form values at the moment of the tap; the staff list then opens again.
         /// </summary>
         public Command SaveEmployeeCommand
         {
@@ -132,6 +136,8 @@ namespace TestXamarinApp.ViewModels
                 {
                     SaveNewEmployee();
                     await _employeeRepository.Add(_newStaff);
+                    NavigationService nav = new NavigationService();
+                    nav.NavigateToScheduleDetails(dealerId, dealerName);
                 });
             }
         }

@@ -342,7 +342,7 @@ namespace TestXamarinApp.ViewModels
 							{
 								if (item.Rec_State == "D")
 								{
-									await _employeeRepository.Remove(item.Id);
+									await _employeeRepository.Remove(item.EmployeeId);
 								}
 							}
 						}
@@ -379,7 +379,7 @@ namespace TestXamarinApp.ViewModels
 						if (Ques != null)
 						{
 							await _questionRepository.Add(Ques);
-							List<Questions> quesClin = await _questionRepository.Get();
+							List<Questions> quesClin = (await _questionRepository.Get()).ToList();
 							var couQuestion = quesClin.Count();
 
 							RestClient<SkillMatrics> apiService4 = new RestClient<SkillMatrics>();
@@ -401,7 +401,7 @@ namespace TestXamarinApp.ViewModels
 							if (deque != null)
 							{
 								await _deQuestionsRepository.Add(deque);
-								List<DEQuestions> _deQuestion = await _deQuestionsRepository.Get();
+								List<DEQuestions> _deQuestion = (await _deQuestionsRepository.Get()).ToList();
 								var cou = _deQuestion.Count();
 							}
                            

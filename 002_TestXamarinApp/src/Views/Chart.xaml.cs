@@ -169,9 +169,8 @@ namespace TestXamarinApp.Views
         {
             List<Entry> entries = new List<Entry>();
             RestClient<BarChartModel> restClient = new RestClient<BarChartModel>();
-            // This fills BarcHart6, the view under the "Closing" title, with the data from the
-            // GetDemo call.
-            var Result = await restClient.GetDemo();
+            // This fills BarcHart6, the view under the "Closing" title, with the closing averages.
+            var Result = await restClient.GetClosing();
 
             if (Result != null)
             {

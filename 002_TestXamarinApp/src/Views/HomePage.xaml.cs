@@ -5,7 +5,6 @@ using Plugin.FirebasePushNotification;
 using SkiaSharp;
 using Syncfusion.SfSchedule.XForms;
 using System;
-using TestXamarinApp.Helpers;
 using TestXamarinApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

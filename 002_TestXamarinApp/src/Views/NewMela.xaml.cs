@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Share;
 using TestXamarinApp.ViewModels;
-using TestXamarinApp.Models;
-using TestXamarinApp.Managers;
 
 namespace TestXamarinApp.Views
 {

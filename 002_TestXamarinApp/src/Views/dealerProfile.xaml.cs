@@ -1,5 +1,4 @@
 using TestXamarinApp.Model;
-using TestXamarinApp.Utilities;
 using TestXamarinApp.Services;
 using TestXamarinApp.ViewModels;
 using Xamarin.Forms;

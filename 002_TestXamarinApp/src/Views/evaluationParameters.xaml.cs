@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TestXamarinApp.ViewModel;
 using System.Collections.ObjectModel;
 using TestXamarinApp.Model;
 

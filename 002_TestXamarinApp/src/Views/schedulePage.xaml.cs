@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using TestXamarinApp.Model;
 using TestXamarinApp.Services;
 using Syncfusion.SfSchedule.XForms;
-using TestXamarinApp.Repository;
 using TestXamarinApp.Interfaces;
 using TestXamarinApp.ViewModels;
 

@@ -7,16 +7,12 @@ using TestXamarinApp.Services;
 using TestXamarinApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TestXamarinApp.Model.AppModels;
 using Plugin.Geolocator;
-using TestXamarinApp.Views.Popups;
 using System.Threading.Tasks;
 using Microcharts;
 using SkiaSharp;
 using Rg.Plugins.Popup.Extensions;
 using Newtonsoft.Json;
-using TestXamarinApp.Model.SubmittedEvaluation;
-using TestXamarinApp.Utilz;
 
 namespace TestXamarinApp.Views
 {
