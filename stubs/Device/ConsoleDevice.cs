@@ -91,7 +91,11 @@ namespace DeviceStandIn
                 case "set":
                     var set = Regex.Match(rest, @"^(\S+)(?:\s+(\d+)(?=\s+\S))?\s*(.*)$");
                     var row = set.Groups[2].Success ? int.Parse(set.Groups[2].Value) : (int?)null;
-                    SetValue(Find(set.Groups[1].Value, row), set.Groups[3].Value);
+                    var field = Find(set.Groups[1].Value, row);
+                    // A label names the field that follows it.
+                    if (field is Label)
+                        field = Reachable().SkipWhile(element => element != field).OfType<InputView>().FirstOrDefault();
+                    SetValue(field, set.Groups[3].Value);
                     break;
                 case "pick":
                     Pick(rest);
@@ -111,7 +115,7 @@ namespace DeviceStandIn
                     CrossGeolocator.Current.Position = new Position(numbers[0], numbers[1]);
                     break;
                 case "photo":
-                    CrossMedia.Current.PhotoPath = rest;
+                    CrossMedia.Current.PhotoPath = rest == "" ? null : rest;
                     break;
                 case "show":
                     break;
@@ -261,6 +265,8 @@ namespace DeviceStandIn
                 ((IButtonController)button).SendClicked();
             else if (element is MenuItem item)
                 ((IMenuItemController)item).Activate();
+            else if (element is ListView list)
+                ((IListViewController)list).SendRefreshing();
             else
             {
                 for (var target = element; target != null; target = target.Parent)

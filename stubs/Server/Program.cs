@@ -96,14 +96,8 @@ namespace Server
                 loggedInUser user;
                 lock (store)
                     user = store.User(trainerId);
-                return user == null ? Results.NotFound() : Results.Content($"<html><head><title>Apply For Leave</title></head><body><h1>Apply For Leave</h1><p>{WebUtility.HtmlEncode(user.FirstName + " " + user.LastName)}</p><form method=\"post\">From <input type=\"date\" name=\"from\"> To <input type=\"date\" name=\"to\"> Reason <input name=\"reason\"> <button type=\"submit\">Apply</button></form></body></html>", "text/html");
+                return user == null ? Results.NotFound() : Results.Content($"<html><head><title>Apply For Leave</title></head><body><h1>Apply For Leave</h1><p>{WebUtility.HtmlEncode(user.FirstName + " " + user.LastName)}</p></body></html>", "text/html");
             });
-            app.MapPost("Leave/{trainerId}", (long trainerId, HttpRequest request) =>
-            {
-                var form = request.Form;
-                Console.WriteLine($"LEAVE APPLIED {trainerId}: {form["from"]} - {form["to"]}: {form["reason"]}");
-                return Results.Content("<html><body><h1>Leave applied</h1></body></html>", "text/html");
-            }).DisableAntiforgery();
             app.MapPost("api/Employees", (Employee e) =>
             {
                 lock (store)
