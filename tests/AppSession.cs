@@ -23,6 +23,7 @@ namespace TestXamarinApp.Tests
         private readonly StringWriter _output = new StringWriter();
         public ConsoleDevice Device { get; }
         public string Home { get; }
+        public Server.Store Store => (Server.Store)_server.Services.GetService(typeof(Server.Store));
 
         public AppSession()
         {

@@ -234,10 +234,10 @@ namespace DeviceStandIn
             return page.ToolbarItems.Concat(Visible(page));
         }
 
-        // By x:Name, by the text of a label, button or toolbar item, or by its kind when it has no name.
+        // By x:Name, by the text of a label, button or toolbar item, or by its kind or class when it has no name.
         static bool Matches(Element element, string name) =>
             element.StyleId == name || (element is MenuItem item ? item.Text : element is Label || element is Button ? Show(element).value : null) == name
-            || element.StyleId == null && Show(element).kind == name;
+            || element.StyleId == null && (Show(element).kind == name || element.GetType().Name == name);
 
         // With a row, the element inside that row of a visible list.
         Element Find(string name, int? row)
