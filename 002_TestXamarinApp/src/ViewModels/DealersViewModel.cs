@@ -19,7 +19,6 @@ namespace TestXamarinApp.ViewModels
     {
         IDealerRepository _dealerRepository;
         IScheduleRepository _scheduleRepository;
-        IScheduleSupportModelRepository _scheduleSupportModelRepository;
         long dealerId, scheduleId;
         List<DEModel> _dealerModel;
         bool _isRefreshing, _indicVisible = true, _listVisible;
@@ -61,14 +60,9 @@ namespace TestXamarinApp.ViewModels
         /// <summary>
         /// Marks the rows of the given schedule "Active" and clears the mark on every other row.
         /// </summary>
-        public async void AddCurrentSchedule(int scheduleId)
+        public void AddCurrentSchedule(int scheduleId)
         {
-            List<ScheduleSupportModel> scheduleList = await _scheduleSupportModelRepository.Get();
-            foreach (var item in scheduleList)
-            {
-                item.currentSchedule = item.ScheduleId == scheduleId ? "Active" : null;
-            }
-            await _scheduleSupportModelRepository.Add(scheduleList);
+            new StaffViewModel().AddCurrentSchedule(scheduleId);
         }
 
         /// <summary>
@@ -118,7 +112,6 @@ namespace TestXamarinApp.ViewModels
             iMyInterface myInterface = DependencyService.Get<iMyInterface>();
             _dealerRepository = myInterface.dealerRepository();
             _scheduleRepository = myInterface.scheduleRepository();
-            _scheduleSupportModelRepository = myInterface.scheduleSupportModelRepository();
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

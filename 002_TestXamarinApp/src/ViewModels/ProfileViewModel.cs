@@ -194,11 +194,6 @@ namespace TestXamarinApp.ViewModels
                 return new Command(async () =>
                 {
                     await CrossMedia.Current.Initialize();
-                    if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("No Camera", "No camera available.", "OK");
-                        return;
-                    }
                     setProfilePic(await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions() { Directory = "Profile", Name = "profile.jpg" }));
                 });
             }
@@ -211,11 +206,6 @@ namespace TestXamarinApp.ViewModels
                 return new Command(async () =>
                 {
                     await CrossMedia.Current.Initialize();
-                    if (!CrossMedia.Current.IsPickPhotoSupported)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("Photos Not Supported", "Permission not granted to photos.", "OK");
-                        return;
-                    }
                     setProfilePic(await CrossMedia.Current.PickPhotoAsync());
                 });
             }

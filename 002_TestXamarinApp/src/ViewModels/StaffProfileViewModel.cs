@@ -217,11 +217,6 @@ namespace TestXamarinApp.ViewModels
                 {
                     ImageOptionVisible = false;
                     await CrossMedia.Current.Initialize();
-                    if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("No Camera", "No camera available.", "OK");
-                        return;
-                    }
                     indicVisible = true;
                     stkVisible = false;
                     setPicture(await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions() { Directory = "Staff", Name = employeeCode + ".jpg" }));
@@ -236,11 +231,6 @@ namespace TestXamarinApp.ViewModels
                 {
                     ImageOptionVisible = false;
                     await CrossMedia.Current.Initialize();
-                    if (!CrossMedia.Current.IsPickPhotoSupported)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("Photos Not Supported", "Permission not granted to photos.", "OK");
-                        return;
-                    }
                     indicVisible = true;
                     stkVisible = false;
                     setPicture(await CrossMedia.Current.PickPhotoAsync());

@@ -238,11 +238,6 @@ namespace TestXamarinApp.ViewModels
                 {
                     ImageOptionVisible = false;
                     await CrossMedia.Current.Initialize();
-                    if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("No Camera", "No camera available.", "OK");
-                        return;
-                    }
                     IndicVisible = true;
                     GridVisible = false;
                     setPicture(await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions() { Directory = "Staff", Name = "staff.jpg" }));
@@ -257,11 +252,6 @@ namespace TestXamarinApp.ViewModels
                 {
                     ImageOptionVisible = false;
                     await CrossMedia.Current.Initialize();
-                    if (!CrossMedia.Current.IsPickPhotoSupported)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("Photos Not Supported", "Permission not granted to photos.", "OK");
-                        return;
-                    }
                     IndicVisible = true;
                     GridVisible = false;
                     setPicture(await CrossMedia.Current.PickPhotoAsync());
