@@ -82,5 +82,20 @@ namespace TestXamarinApp.Tests
             Assert.StartsWith("=== DealerSchedule \"My Schedule\"", app.Device.Screen);
             Assert.Contains("4. Northgate Motors 21-12-2026", app.Device.Screen);
         }
+
+        [Fact]
+        public void ResyncDropsStaffTheBackEndNoLongerHasAndKeepsLocalStaffAndProgress()
+        {
+            using var app = new AppSession();
+            app.LogIn();
+            app.Do("tap My Schedule", "pick schedulePageView 2", "tap addUser", "set txt_employeeName Sunil Verma", "tap btn_saveButton",
+                "pick employeeList 1", "pick lst_evalParameters 1", "tap btn_save", "tap homebtn");
+            app.Store.RemovedStaff.Add("E1004");
+            app.Do("tap My Schedule", "pick schedulePageView 2");
+            Assert.DoesNotContain("Kiran Joshi", app.Device.Screen);
+            Assert.Contains("Sunil Verma", app.Device.Screen);
+            Assert.Contains("Priya Nair", app.Device.Screen);
+            Assert.Contains("1. check_true.png | Greetings", app.Do("pick employeeList 1"));
+        }
     }
 }
