@@ -1,3 +1,4 @@
+// Part of the back-end stand-in: the data it answers from and what the app posts to it, kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
