@@ -33,6 +33,16 @@ namespace TestXamarinApp.Tests
         }
 
         [Fact]
+        public void NonTrainerGetsTheFormBackAndLeavesNoLoginBehind()
+        {
+            using var app = new AppSession();
+            app.LogIn("meera.das@example.com", "manage789");
+            Assert.Contains("button btn_login: Login", app.Device.Screen);
+            app.LogIn();
+            Assert.Contains("2. Northgate Motors 07-12-2026", app.Do("tap My Schedule"));
+        }
+
+        [Fact]
         public void ReportsTileIsRefused()
         {
             using var app = new AppSession();

@@ -98,6 +98,27 @@ namespace TestXamarinApp.Tests
             Assert.Contains("7. check_true.png | KPI Ratings", app.Device.Screen);
             var k = Saved().KPIParametersModel.Single();
             Assert.Equal(("E1001", 101, 40, 12, 10, "On Going"), (k.EmployeeCode, k.ScheduleId, k.NumberOfEnquiry, k.NumberOfBookings, k.NumberOfDelivires, k.TrainingStatus));
+            Assert.Contains("entry txt_totalEnquiries: 0", app.Do("tap homebtn", "tap My Schedule", "pick schedulePageView 4", "pick employeeList 1", "pick lst_evalParameters 7"));
+            app.Do("set txt_totalEnquiries 55", "set pic_traningStatus On Going", "tap btn_save");
+            Assert.Equal(new[] { 40, 55 }, Saved().KPIParametersModel.OrderBy(p => p.Id).Select(p => p.NumberOfEnquiry));
+        }
+
+        [Fact]
+        public void AdvisorCrmAndJobControllerKpiFormsReloadAndUpdateTheirOneRow()
+        {
+            using var app = new AppSession();
+            app.LogIn();
+            app.Do("tap My Schedule", "pick schedulePageView 2", "pick employeeList 2", "pick lst_evalParameters 5", "set txt_TimeDelivery 90", "set txt_expressService 80",
+                "set txt_sameDayDelivery 70", "set txt_InstantFeedback 60", "set txt_repeatRepair 5", "tap btn_saveSA", "pick lst_evalParameters 5", "set txt_repeatRepair 6", "tap btn_saveSA");
+            Assert.Contains("5. check_true.png | KPI Ratings", app.Device.Screen);
+            app.Do("back", "pick employeeList 3", "pick lst_evalParameters 4", "set txt_serviveReminder 1", "set txt_appointmentRatio 2", "set txt_PSFactivity 3",
+                "set txt_complaintRate 4", "set txt_resolutionRate 5", "set txt_openComplaint 6", "set txt_customerSatisfaction 7", "tap btn_saveCRM");
+            Assert.Contains("entry txt_customerSatisfaction: 7", app.Do("pick lst_evalParameters 4"));
+            app.Do("set txt_customerSatisfaction 8", "tap btn_saveCRM", "back", "pick employeeList 4", "pick lst_evalParameters 3", "set txt_repeateRepairJC 1",
+                "set txt_serviceQuality 2", "set txt_cptv 3", "set txt_ART 4", "tap btn_saveJC", "pick lst_evalParameters 3", "set txt_ART 5", "tap btn_saveJC");
+            Assert.Contains("3. check_true.png | KPI Ratings", app.Device.Screen);
+            var saved = Saved();
+            Assert.Equal(("6", "8", "5"), (saved.sA_KPIModels.Single().RepeatRepair, saved.cRM_KPIModels.Single().CustomerSatisfactionRate, saved.jC_KPIModels.Single().ART));
         }
 
         [Fact]

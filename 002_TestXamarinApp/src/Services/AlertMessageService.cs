@@ -10,8 +10,10 @@ namespace TestXamarinApp.Services
     {
         public void alert(string body)
         {
-            // Shows the string sent with a UserViewModel "hi" message. Only sends that carry a
-            // string argument match.
+            // Shows body, then the string sent with each later UserViewModel "hi" message. Only
+            // sends that carry a string argument match; a new call replaces the earlier handler.
+            Application.Current.MainPage.DisplayAlert("Alert", body, "ok");
+            MessagingCenter.Unsubscribe<UserViewModel, string>(this, "hi");
             MessagingCenter.Subscribe<UserViewModel, string>(this, "hi", (s, a) => {
                 Application.Current.MainPage.DisplayAlert("Alert",a,"ok");
             });

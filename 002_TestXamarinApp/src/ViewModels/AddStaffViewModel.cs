@@ -83,7 +83,8 @@ namespace TestXamarinApp.ViewModels
         }
         /// <summary>
         /// Takes the dealer and schedule from the first schedule whose currentSchedule is "Active".
-        /// dealerId stays 0 until this finishes, and also stays 0 when the repository returns null.
+        /// dealerId stays 0 until this finishes, and also stays 0 when the repository returns null or
+        /// no schedule is active.
         /// </summary>
         public async void getSupportData()
         {
@@ -91,9 +92,12 @@ namespace TestXamarinApp.ViewModels
             if (ScheduleSupportList != null)
             {
                 var activeSchedule = ScheduleSupportList.FirstOrDefault(x => x.currentSchedule == "Active");
-                dealerId = activeSchedule.DealerId;
-                scheduleId = activeSchedule.ScheduleId;
-                dealerName = activeSchedule.DealerName;
+                if (activeSchedule != null)
+                {
+                    dealerId = activeSchedule.DealerId;
+                    scheduleId = activeSchedule.ScheduleId;
+                    dealerName = activeSchedule.DealerName;
+                }
 
             }
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using TestXamarinApp.Interfaces;
 using TestXamarinApp.Model;
 using TestXamarinApp.Services;
@@ -36,12 +37,13 @@ namespace TestXamarinApp.ViewModels
         private bool update;
         private int scheduleId;
         private int userLoginId;
+        private Task supportDataLoaded;
         private bool isValid;
         List<CRM_KPIModel> KPIAnswerList;
 
         /// <summary>
-        /// Initialize must run first because both loaders use the repositories. Both loaders are
-        /// async void, so the constructor returns before either of them finishes.
+        /// Initialize must run first because both loaders use the repositories. The constructor
+        /// returns before either loader finishes; getData waits for getSupportData.
         /// </summary>
         public CRM_KPIViewModel(SkillMatrics skill)
         {
@@ -49,7 +51,7 @@ namespace TestXamarinApp.ViewModels
             staffId = Convert.ToInt32(skill.staffId);
             skillId = Convert.ToInt32(skill.SkillMatrixId);
             employeeCode = skill.EmployeeCode;
-            getSupportData();
+            supportDataLoaded = getSupportData();
             getData();
         }
         /// <summary>
@@ -57,14 +59,15 @@ namespace TestXamarinApp.ViewModels
         /// first entry of the login list. Each keeps its previous value when its repository returns
         /// null.
         /// </summary>
-        public async void getSupportData()
+        public async Task getSupportData()
         {
             var scheduleList = await _scheduleSupportModelRepository.Get();
             var userList = await _loginRepository.Get();
             if (scheduleList != null)
             {
                 var activeSchedule = scheduleList.FirstOrDefault(x => x.currentSchedule == "Active");
-                scheduleId = activeSchedule.ScheduleId;
+                if (activeSchedule != null)
+                    scheduleId = activeSchedule.ScheduleId;
 
             }
             if (userList != null)
@@ -127,11 +130,12 @@ namespace TestXamarinApp.ViewModels
         }
         /// <summary>
         /// Looks for a saved answer matching this trainer, schedule, employee code and skill, using
-        /// whatever userLoginId and scheduleId hold when the filter runs. Any match sets update.
+        /// the userLoginId and scheduleId that getSupportData set. Any match sets update.
         /// With several matches, the fields end up holding the last match's values.
         /// </summary>
         public async void getData()
         {
+            await supportDataLoaded;
             List<CRM_KPIModel> finalKPIAnswerList = new List<CRM_KPIModel>();
 
             finalKPIAnswerList = await _CRM_KPIRepository.Get();
@@ -153,6 +157,7 @@ namespace TestXamarinApp.ViewModels
                         openComplaints = obj.OpenComplaints;
                         customerSatisfactionRate = obj.CustomerSatisfactionRate;
                     }
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
                 }
             }
         }
@@ -160,7 +165,7 @@ namespace TestXamarinApp.ViewModels
         /// Sends a single record. Its Id is KPIAnswerId, which stays 0 unless getData found a saved
         /// answer. The login ID is read again here so the record carries the current user.
         /// </summary>
-        public async void  saveData()
+        public async Task saveData()
         {
             KPIAnswerList = new List<CRM_KPIModel>();
             var userList = await _loginRepository.Get();
@@ -205,8 +210,8 @@ namespace TestXamarinApp.ViewModels
 
         }
         /// <summary>
-        /// validate and saveData are async void and return to this lambda at their first await.
-        /// isValid and KPIAnswerList are read as they stand at that point.
+        /// validate is async void and returns to this lambda at its first await, after it has set
+        /// isValid. saveData is awaited, so KPIAnswerList holds the record it built.
         /// </summary>
         public Command SaveCommand
         {
@@ -217,7 +222,7 @@ namespace TestXamarinApp.ViewModels
                     validate();
                     if(isValid)
                     {
-                        saveData();
+                        await saveData();
                         // update comes from getData. When it is set, each record goes through
                         // Update; otherwise the list goes through Add.
                         if (update)
@@ -239,7 +244,8 @@ namespace TestXamarinApp.ViewModels
                         if (EmployeeList != null)
                         {
                             var EmployeeDetail = EmployeeList.FirstOrDefault(x => x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode);
-                            staffName = EmployeeDetail.EmployeeName;
+                            if (EmployeeDetail != null)
+                                staffName = EmployeeDetail.EmployeeName;
                         }
                         NavigationService locNavigationService = new NavigationService();
                         locNavigationService.NavigateToUserProfile(employeeCode, staffName,scheduleId);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using TestXamarinApp.Interfaces;
 using TestXamarinApp.Model;
 using TestXamarinApp.Services;
@@ -43,6 +44,7 @@ namespace TestXamarinApp.ViewModels
         bool update;
         int scheduleId;
         int userLoginId;
+        Task supportDataLoaded;
 
         public JC_KPIViewModel(SkillMatrics skill)
         {
@@ -50,11 +52,11 @@ namespace TestXamarinApp.ViewModels
             staffId = Convert.ToInt32(skill.staffId);
             skillId = Convert.ToInt32(skill.SkillMatrixId);
             employeeCode = skill.EmployeeCode;
-            getSupportData();
+            supportDataLoaded = getSupportData();
             getData();
         }
 
-        public async void getSupportData()
+        public async Task getSupportData()
         {
             List<ScheduleSupportModel> scheduleList = await _scheduleSupportModelRepository.Get();
             List<LoginModel> loginList = await _loginRepository.Get();
@@ -62,7 +64,8 @@ namespace TestXamarinApp.ViewModels
             if (scheduleList != null)
             {
                 ScheduleSupportModel currentSchedule = scheduleList.FirstOrDefault(x => x.currentSchedule == "Active");
-                scheduleId = currentSchedule.ScheduleId;
+                if (currentSchedule != null)
+                    scheduleId = currentSchedule.ScheduleId;
             }
             if (loginList != null)
             {
@@ -114,6 +117,7 @@ namespace TestXamarinApp.ViewModels
         }
         public async void getData()
         {
+            await supportDataLoaded;
             List<JC_KPIModel> phList = new List<JC_KPIModel>();
             phList = await _JC_KPIRepository.Get();
             if (phList.Count > 0)
@@ -140,11 +144,12 @@ namespace TestXamarinApp.ViewModels
                         art = temp.ART;
                         usageOfJPCB = temp.UsageJPCB;
                     }
+                    OnPropertyChanged(string.Empty);
                 }
             }
         }
 
-        public async void saveData()
+        public async Task saveData()
         {
             KPIAnswerList = new List<JC_KPIModel>();
 
@@ -194,7 +199,7 @@ namespace TestXamarinApp.ViewModels
                     validate();
                     if (isValid == true)
                     {
-                        saveData();
+                        await saveData();
 
                         if (update == true)
                         {
@@ -213,7 +218,8 @@ namespace TestXamarinApp.ViewModels
                         if (empList != null)
                         {
                             EmployeeModel currentEmployee = empList.FirstOrDefault(x => x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode);
-                            staffName = currentEmployee.EmployeeName;
+                            if (currentEmployee != null)
+                                staffName = currentEmployee.EmployeeName;
                         }
                         NavigationService nav = new NavigationService();
                         nav.NavigateToUserProfile(employeeCode, staffName, scheduleId);

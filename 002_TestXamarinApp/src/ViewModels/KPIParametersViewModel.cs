@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using TestXamarinApp.Interfaces;
 using TestXamarinApp.Model;
 using TestXamarinApp.Services;
@@ -43,6 +44,7 @@ namespace TestXamarinApp.ViewModels
         int scheduleId;
         string employeeCode;
         int userLoginId;
+        Task supportDataLoaded;
 
         public KPIParametersViewModel(SkillMatrics skill)
         {
@@ -55,19 +57,20 @@ namespace TestXamarinApp.ViewModels
             staffId = Convert.ToInt32(skill.staffId);
             skillId = Convert.ToInt32(skill.SkillMatrixId);
             employeeCode = skill.EmployeeCode;
-            getSupportData();
+            supportDataLoaded = getSupportData();
             getTrainingStatus();
             getData();
         }
 
-        public async void getSupportData()
+        public async Task getSupportData()
         {
             List<ScheduleSupportModel> scheduleList = await _scheduleSupportModelRepository.Get();
             List<LoginModel> loginList = await _loginRepository.Get();
             if (scheduleList != null)
             {
                 ScheduleSupportModel currentSchedule = scheduleList.FirstOrDefault(x => x.currentSchedule == "Active");
-                scheduleId = currentSchedule.ScheduleId;
+                if (currentSchedule != null)
+                    scheduleId = currentSchedule.ScheduleId;
             }
             if (loginList != null)
             {
@@ -85,11 +88,12 @@ namespace TestXamarinApp.ViewModels
         }
         public async void getData()
         {
+            await supportDataLoaded;
             List<KPIParameters> phList = new List<KPIParameters>();
             phList = await _iKPIParametersRepository.Get();
             if (phList.Count > 0)
             {
-                List<KPIParameters> emp = phList.Where(x => x.TrainnerId == userLoginId && x.EmployeeCode == employeeCode && x.StaffId == staffId && x.SkillId == skillId).ToList();
+                List<KPIParameters> emp = phList.Where(x => x.TrainnerId == userLoginId && x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode && x.StaffId == staffId && x.SkillId == skillId).ToList();
 
                 if (emp.Count > 0)
                 {
@@ -111,9 +115,10 @@ namespace TestXamarinApp.ViewModels
                 Bookings = 0;
                 Deliveries = 0;
             }
+            OnPropertyChanged(string.Empty);
         }
 
-        public async void saveData()
+        public async Task saveData()
         {
             KPIAnswerList = new List<KPIParameters>();
 
@@ -165,7 +170,7 @@ namespace TestXamarinApp.ViewModels
                     validate();
                     if (isValid == true)
                     {
-                        saveData();
+                        await saveData();
                         if (update == true)
                         {
                             foreach (KPIParameters temp in KPIAnswerList)
@@ -183,7 +188,8 @@ namespace TestXamarinApp.ViewModels
                         if (empList != null)
                         {
                             EmployeeModel currentEmployee = empList.FirstOrDefault(x => x.EmployeeCode == employeeCode && x.ScheduleId == scheduleId);
-                            staffName = currentEmployee.EmployeeName;
+                            if (currentEmployee != null)
+                                staffName = currentEmployee.EmployeeName;
                         }
                         NavigationService nav = new NavigationService();
                         nav.NavigateToUserProfile(employeeCode, staffName, scheduleId);

@@ -133,9 +133,9 @@ namespace TestXamarinApp.ViewModels
                                 model.FirstName = trainner.FirstName;
                                 model.LastName = trainner.LastName;
                                 model.DesignationIndic = trainner.Indic;
-                                await _loginRepository.Add(model);
                                 if (trainner.Indic == "T")
                                 {
+                                    await _loginRepository.Add(model);
                                     Plugin.RestClient.RestClient<LoginUserModel> logUserDetail = new Plugin.RestClient.RestClient<TestXamarinApp.Model.LoginUserModel>();
                                     LoginUserModel logUserDet = await logUserDetail.GetLoginUserDetails(trainner.Id);
                                     if (logUserDet != null)
@@ -148,6 +148,11 @@ namespace TestXamarinApp.ViewModels
                                     navPage.NavigateToSecondPage();
 
                                 }
+                                else
+                                {
+                                    Visible = false;
+                                    stkview = true;
+                                }
                                 
                             }
                             else
@@ -157,8 +162,8 @@ namespace TestXamarinApp.ViewModels
                                 await Application.Current.MainPage.DisplayAlert("Alert", "Invalid Crendentials.", "OK");
                                 return;
                             }
+                            CrossFirebasePushNotification.Current.Subscribe(loginUserId.ToString());
                         }
-                        CrossFirebasePushNotification.Current.Subscribe(loginUserId.ToString());
                     }
                     else
                     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using TestXamarinApp.Interfaces;
 using TestXamarinApp.Model;
 using TestXamarinApp.Services;
@@ -36,6 +37,7 @@ namespace TestXamarinApp.ViewModels
         bool update;
         int scheduleId;
         int userLoginId;
+        Task supportDataLoaded;
         bool isValid;
         int HairAnswer;
         int ShoesAnswer;
@@ -76,11 +78,11 @@ namespace TestXamarinApp.ViewModels
             staffId = Convert.ToInt32(skill.staffId);
             skillId = Convert.ToInt32(skill.SkillMatrixId);
             employeeCode = skill.EmployeeCode;
-            getSupportData();
+            supportDataLoaded = getSupportData();
 
             getData();
         }
-        public async void getSupportData()
+        public async Task getSupportData()
         {
             var scheduleList = await _scheduleSupportModelRepository.Get();
             var loginList = await _loginRepository.Get();
@@ -146,6 +148,7 @@ namespace TestXamarinApp.ViewModels
         }
         public async void getData()
         {
+            await supportDataLoaded;
             List<SA_KPIModel> data = new List<SA_KPIModel>();
             data = await _SA_KPIRepository.Get();
             if (data.Count > 0)
@@ -177,10 +180,11 @@ namespace TestXamarinApp.ViewModels
                         Uniform = tra.ProperUniform;
                         ICard = tra.IdentityCard;
                     }
+                    OnPropertyChanged(string.Empty);
                 }
             }
         }
-        public async void saveData()
+        public async Task saveData()
         {
             KPIAnswerList = new List<SA_KPIModel>();
             var list_ = await _loginRepository.Get();
@@ -273,7 +277,7 @@ namespace TestXamarinApp.ViewModels
                     validate();
                     if (isValid)
                     {
-                        saveData();
+                        await saveData();
                         if (update == true)
                         {
                             foreach (SA_KPIModel answer in KPIAnswerList)

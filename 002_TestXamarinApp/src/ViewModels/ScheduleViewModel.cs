@@ -326,9 +326,10 @@ namespace TestXamarinApp.ViewModels
 											}
 										}
 
-                                        _SkillMatrics.OrderBy(y => { return (y.SkillMatrixId); }).ToList();
+                                        _SkillMatrics = _SkillMatrics.OrderBy(y => { return (y.SkillMatrixId); }).ToList();
 
 										await _skillMatricesRepository.Add(_SkillMatrics);
+										_SkillMatrics.Clear();
 									}
 									await _employeeRepository.Add(employeeModels);
 								}
@@ -372,6 +373,7 @@ namespace TestXamarinApp.ViewModels
 								}
 							}
 							await _ScheduleSupportModel.Add(support);
+							support.Clear();
 						}
                        
 						RestClient<Questions> apiService3 = new RestClient<Questions>();
@@ -430,6 +432,7 @@ namespace TestXamarinApp.ViewModels
 									}
 								}
 								await _ScheduleSupportModel.Add(support);
+								support.Clear();
 							}
 						}
 					}

@@ -91,6 +91,7 @@ namespace TestXamarinApp.ViewModels
 
         public UserViewModel()
         {
+            _scheduleRepository = DependencyService.Get<iMyInterface>().scheduleRepository();
             // MessagingCenter matches on message name and argument types, so this handler only
             // gets "hi" sends from UserViewModel with no argument. Sends that carry a string go to
             // string-typed subscribers instead.

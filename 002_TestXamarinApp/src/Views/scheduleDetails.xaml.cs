@@ -38,7 +38,7 @@ namespace TestXamarinApp.Views
 
      
 
-        async void Initialize()
+        async Task Initialize()
         {
             await getDependency();
         }
@@ -63,14 +63,14 @@ namespace TestXamarinApp.Views
 
         }
 
-        void employeeList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        async void employeeList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             var selectedEmployee = (Users)e.SelectedItem;
             if (e.SelectedItem == null)
             {
                 return; //ItemSelected event is raised on Deselection which results SelectedItem to become null. 
             }
-            Initialize();
+            await Initialize();
             if (ScheduleSupportModel != null)
             {
                 // A staff member counts as evaluated when evaluationDone is "Y" or the indicator

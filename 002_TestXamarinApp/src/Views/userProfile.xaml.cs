@@ -35,7 +35,7 @@ namespace TestXamarinApp.Views
             stk_imageOptions.BackgroundColor = Color.FromRgba(0, 0, 0, 0.8);
             GetDataOnLoad();
             BindingContext = new StaffProfileViewModel(staffCode, scheduleid);
-            stk_indicator.BackgroundColor = Color.FromRgba(102, 102, 102, 0.9);
+            stk_indicator.BackgroundColor = Color.FromRgba(0.4, 0.4, 0.4, 0.9);
         }
         /// <summary>
         /// Fire-and-forget from the constructor: async void means an exception thrown while loading
