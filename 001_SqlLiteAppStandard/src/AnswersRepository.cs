@@ -50,7 +50,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
-
+                _drabetixContext.ChangeTracker.Clear();
                 var t = ex.InnerException?.ToString();
                 return false;
             }
@@ -79,11 +79,11 @@ namespace SqlLiteApp.Standard
         }
 
         /// <summary>
-        /// The Id argument is not applied; every answer row is returned.
+        /// Returns the answers of the staff member whose StaffId is Id.
         /// </summary>
         public async Task<List<Answers>> GetBySEId(long Id)
         {
-            return await _drabetixContext.answersModel.ToListAsync();
+            return await _drabetixContext.answersModel.Where(x => x.StaffId == Id).ToListAsync();
 
         }
 
@@ -113,13 +113,14 @@ namespace SqlLiteApp.Standard
         }
 
         /// <summary>
-        /// Replaces the row with two separate saves, delete then insert. If the insert fails the
-        /// old row is already gone. Returns true even when no row existed beforehand.
+        /// Replaces the row with two saves in one transaction, delete then insert. If the insert
+        /// fails the delete is rolled back. Returns true even when no row existed beforehand.
         /// </summary>
         public async Task<bool> Update(Answers answers)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var already = await _drabetixContext.answersModel.FirstOrDefaultAsync(x => x.Id == answers.Id);
                 if (already != null)
                 {
@@ -134,10 +135,12 @@ namespace SqlLiteApp.Standard
                 {
                     await _drabetixContext.SaveChangesAsync(); 
                 }
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var exp = ex.ToString();
                 return false;
             }

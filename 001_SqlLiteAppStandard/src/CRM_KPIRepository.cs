@@ -27,9 +27,8 @@ namespace SqlLiteApp.Standard
         }
 
         /// <summary>
-        /// Inserts new Ids and overwrites the seven rate and count fields of existing ones. The
-        /// return value reflects only the last item that was inserted, so a batch of pure updates
-        /// returns false even though the save succeeded.
+        /// Inserts new Ids and overwrites the seven rate and count fields of existing ones. Returns
+        /// true when the batch held an item and was saved, so an empty list returns false.
         /// </summary>
         public async Task<bool> Add(List<CRM_KPIModel> crmKPIMonthly)
         {
@@ -57,6 +56,7 @@ namespace SqlLiteApp.Standard
                         // Marks every column as changed, so the whole row is written back, not
                         // just the seven copied fields.
                         _drabetixContext.Entry(already).State = EntityState.Modified;
+                        isAdded = true;
                     }
                 }
                 await _drabetixContext.SaveChangesAsync();
@@ -64,6 +64,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 return false;
             }
         }
@@ -115,13 +116,14 @@ namespace SqlLiteApp.Standard
         }
 
         /// <summary>
-        /// Delete and insert are separate saves, so a failed insert leaves the row deleted. Returns
-        /// true when there was nothing to replace.
+        /// Delete and insert are separate saves in one transaction, so a failed insert leaves the
+        /// row in place. Returns true when there was nothing to replace.
         /// </summary>
         public async Task<bool> Update(CRM_KPIModel crmKPIMonthly)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var already = await _drabetixContext.cRM_KPIModels.FirstOrDefaultAsync(x => x.Id == crmKPIMonthly.Id);
                 if (already != null)
                 {
@@ -136,10 +138,12 @@ namespace SqlLiteApp.Standard
                 {
                     await _drabetixContext.SaveChangesAsync();
                 }
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var exp = ex.ToString();
                 return false;
             }

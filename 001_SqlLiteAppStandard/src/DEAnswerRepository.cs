@@ -48,7 +48,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
-
+                _drabetixContext.ChangeTracker.Clear();
                 var t = ex.InnerException?.ToString();
                 return false;
             }
@@ -110,13 +110,14 @@ namespace SqlLiteApp.Standard
         }
 
         /// <summary>
-        /// Delete and insert happen in separate saves; if the insert fails the old row stays
-        /// deleted. Returns true whether or not a row existed.
+        /// Delete and insert happen in separate saves of one transaction; if the insert fails the
+        /// old row is kept. Returns true whether or not a row existed.
         /// </summary>
         public async Task<bool> Update(DEAnswers deAnswers)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var already = await _drabetixContext.DEAnswers.FirstOrDefaultAsync(x => x.Id == deAnswers.Id);
                 if (already != null)
                 {
@@ -131,10 +132,12 @@ namespace SqlLiteApp.Standard
                 {
                     await _drabetixContext.SaveChangesAsync(); 
                 }
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var exp = ex.ToString();
                 return false;
             }

@@ -46,7 +46,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
-
+                _drabetixContext.ChangeTracker.Clear();
                 var t = ex.InnerException?.ToString();
                 return false;
             }
@@ -99,13 +99,14 @@ namespace SqlLiteApp.Standard
         }
 
         /// <summary>
-        /// Replaces rather than edits: the old row is deleted and saved first, so an insert failure
-        /// leaves nothing. Returns true even when no prior row existed.
+        /// Replaces rather than edits: the old row is deleted and saved first, in a transaction that
+        /// an insert failure rolls back. Returns true even when no prior row existed.
         /// </summary>
         public async Task<bool> Update(DEComments comments)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var already = await _drabetixContext.DECommentsModel.FirstOrDefaultAsync(x => x.Id == comments.Id);
                 if (already != null)
                 {
@@ -120,10 +121,12 @@ namespace SqlLiteApp.Standard
                 {
                     await _drabetixContext.SaveChangesAsync();
                 }
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var exp = ex.ToString();
                 return false;
             }

@@ -44,6 +44,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.InnerException?.ToString();
                 return false;
             }
@@ -103,8 +104,9 @@ namespace SqlLiteApp.Standard
         {
             try
             {
-                // Update is delete-then-insert, saved as two separate steps, so a failed insert
-                // leaves the old row already gone.
+                // Update is delete-then-insert, saved as two steps of one transaction, so a failed
+                // insert keeps the old row.
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var record = await _drabetixContext.dEKPIMonthlyModel.FirstOrDefaultAsync(x => x.Id == dEKPIMonthly.Id);
                 if (record != null)
                 {
@@ -122,11 +124,13 @@ namespace SqlLiteApp.Standard
                     await _drabetixContext.SaveChangesAsync();
                 }
 
+                await transaction.CommitAsync();
                 // Returns true even when the insert was not saved.
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }

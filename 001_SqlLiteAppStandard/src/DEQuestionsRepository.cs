@@ -41,12 +41,11 @@ namespace SqlLiteApp.Standard
                         // Marking the entry Modified writes every column on save, not just the
                         // ones changed.
                         _drabetixContext.Entry(question).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                        isAdded = true;
                     }
                     else
                     {
                         var data = await _drabetixContext.AddAsync(item);
-                        // Only items inserted affect the result; a batch made only of updates
-                        // returns false even when it saves.
                         isAdded = data.State == Microsoft.EntityFrameworkCore.EntityState.Added;
                     }
                 }
@@ -57,6 +56,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.InnerException?.ToString();
                 return false;
             }
@@ -95,10 +95,11 @@ namespace SqlLiteApp.Standard
             {
                 var model = await _drabetixContext.DEQuestions.FirstOrDefaultAsync(x => x.Id == Id);
                 var tracking = _drabetixContext.Remove(model);
+                // State is read before the save, because a successful delete leaves the entry
+                // Detached.
+                bool isDeleted = tracking.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 await _drabetixContext.SaveChangesAsync();
-                // State is read after the save here; a successful delete leaves the entry
-                // Detached, so this returns false even when the row was removed.
-                return tracking.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
+                return isDeleted;
 
             }
             catch (Exception ex)
@@ -113,6 +114,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // The lookup uses Id while Add matches on QuestionId, so the two paths can treat
                 // the same question differently.
                 var record = await _drabetixContext.DEQuestions.FirstOrDefaultAsync(x => x.Id == questions.Id);
@@ -131,11 +133,13 @@ namespace SqlLiteApp.Standard
                     await _drabetixContext.SaveChangesAsync();
                 }
 
+                await transaction.CommitAsync();
                 // True comes back whether or not the insert was saved.
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }

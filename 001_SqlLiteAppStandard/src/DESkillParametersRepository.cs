@@ -36,6 +36,7 @@ namespace SqlLiteApp.Standard
                         // DealerId is not copied because it is part of the match and already
                         // equal.
                         _drabetixContext.Entry(skillParameter).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                        isAdded = true;
                     }
                     else
                     {
@@ -44,11 +45,12 @@ namespace SqlLiteApp.Standard
                     }
                 }
                 await _drabetixContext.SaveChangesAsync();
-                // Result reflects only the last inserted item; all-update batches return false.
+                // An empty batch returns false.
                 return isAdded;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }
@@ -77,10 +79,10 @@ namespace SqlLiteApp.Standard
             {
                 var model = await _drabetixContext.DealerSkillParametersModel.FirstOrDefaultAsync(x => x.Id == Id);
                 var tracking = _drabetixContext.Remove(model);
+                // State is read before SaveChanges, after which a removed entry is Detached.
+                bool isDeleted = tracking.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 await _drabetixContext.SaveChangesAsync();
-                // State is read after SaveChanges, when a removed entry is Detached, so success is
-                // reported as false.
-                return tracking.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
+                return isDeleted;
 
             }
             catch (Exception ex)
@@ -94,6 +96,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var record = await _drabetixContext.DealerSkillParametersModel.FirstOrDefaultAsync(x => x.Id == parameters.Id);
                 // Remove returns an entry and never null, so the second check never stops the
                 // delete.
@@ -108,10 +111,12 @@ namespace SqlLiteApp.Standard
                     await _drabetixContext.SaveChangesAsync();
                 }
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }

@@ -27,8 +27,7 @@ namespace SqlLiteApp.Standard
         /// <summary>
         /// Items with a null or empty DealerName are skipped. A match on the three keys updates the
         /// name, address and city in place and sets Rec_State to "I". Otherwise the item is
-        /// inserted. The return value reflects only the last insert, so an all-update batch returns
-        /// false.
+        /// inserted. Returns true when an item was updated or inserted and the batch saved.
         /// </summary>
         public async Task<bool> Add(List<DealerModel> dealerModels)
         {
@@ -40,17 +39,19 @@ namespace SqlLiteApp.Standard
                 {
                     if(!string.IsNullOrEmpty(item.DealerName))
                     {
-                        // Two items in the same list with the same three keys are both inserted,
-                        // because the lookup queries the database and does not see unsaved
-                        // additions.
-                        var already = await _drabetixContext.dealerModels.FirstOrDefaultAsync(x => x.DealerId == item.DealerId && x.DealerCode == item.DealerCode && x.ScheduleId == item.ScheduleId);
+                        // The lookup also sees this list's unsaved additions, so a second item
+                        // with the same three keys updates the first instead of being inserted.
+                        var already = await _drabetixContext.dealerModels.FirstOrDefaultAsync(x => x.DealerId == item.DealerId && x.DealerCode == item.DealerCode && x.ScheduleId == item.ScheduleId)
+                            ?? _drabetixContext.dealerModels.Local.FirstOrDefault(x => x.DealerId == item.DealerId && x.DealerCode == item.DealerCode && x.ScheduleId == item.ScheduleId);
                         if(already != null)
                         {
                             already.DealerAddress = item.DealerAddress;
                             already.DealerCity = item.DealerCity;
                             already.DealerName = item.DealerName;
                             already.Rec_State = "I";
-                            _drabetixContext.Entry(already).State = EntityState.Modified;
+                            if (_drabetixContext.Entry(already).State != EntityState.Added)
+                                _drabetixContext.Entry(already).State = EntityState.Modified;
+                            isAdded = true;
                         }
                         else
                         {
@@ -64,7 +65,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
-
+                _drabetixContext.ChangeTracker.Clear();
                 var t = ex.InnerException?.ToString();
                 return false;
             }
@@ -118,12 +119,14 @@ namespace SqlLiteApp.Standard
 
         /// <summary>
         /// Looks the row up by Id, not by the three dealer keys that Add uses. The old row is
-        /// deleted and saved before the new one is added, so a failed add loses the row.
+        /// deleted and saved before the new one is added, in one transaction, so a failed add keeps
+        /// the row.
         /// </summary>
         public async Task<bool> Update(DealerModel dealerModels)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var already = await _drabetixContext.dealerModels.FirstOrDefaultAsync(x => x.Id == dealerModels.Id);
                 if (already != null)
                 {
@@ -138,10 +141,12 @@ namespace SqlLiteApp.Standard
                 {
                     await _drabetixContext.SaveChangesAsync();
                 }
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var exp = ex.ToString();
                 return false;
             }

@@ -29,8 +29,10 @@ namespace SqlLiteApp.Standard
                     {
 
                         // Employees are matched on EmployeeCode, DealerId and ScheduleId together;
-                        // the same code under another schedule becomes a separate row.
-                        var employee = await _drabetixContext.employeeModels.FirstOrDefaultAsync(x => x.EmployeeCode == item.EmployeeCode && x.DealerId == item.DealerId && x.ScheduleId == item.ScheduleId);
+                        // the same code under another schedule becomes a separate row. The match
+                        // also looks at this list's unsaved additions.
+                        var employee = await _drabetixContext.employeeModels.FirstOrDefaultAsync(x => x.EmployeeCode == item.EmployeeCode && x.DealerId == item.DealerId && x.ScheduleId == item.ScheduleId)
+                            ?? _drabetixContext.employeeModels.Local.FirstOrDefault(x => x.EmployeeCode == item.EmployeeCode && x.DealerId == item.DealerId && x.ScheduleId == item.ScheduleId);
                         if (employee != null)
                         {
 
@@ -46,13 +48,15 @@ namespace SqlLiteApp.Standard
                             // Every updated row gets Rec_State "I" whatever the incoming item
                             // carries; inserted rows keep their own value.
                             employee.Rec_State = "I";
-                            _drabetixContext.Entry(employee).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                            if (_drabetixContext.Entry(employee).State != Microsoft.EntityFrameworkCore.EntityState.Added)
+                                _drabetixContext.Entry(employee).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                            isAdded = true;
                         }
                         else
                         {
                             var data = await _drabetixContext.AddAsync(item);
-                            // Returns true only if the last inserted item was added; updates
-                            // alone, or all items skipped, return false.
+                            // Returns true when an item was inserted or updated; all items
+                            // skipped returns false.
                             isAdded = data.State == Microsoft.EntityFrameworkCore.EntityState.Added;
                         }
                     }
@@ -62,6 +66,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 return false;
             }
         }
@@ -96,10 +101,10 @@ namespace SqlLiteApp.Standard
                 // must pass the other key here.
                 var model = await _drabetixContext.employeeModels.FirstOrDefaultAsync(x => x.EmployeeId == Id);
                 var tracking = _drabetixContext.Remove(model);
+                // Checked before the save, since a deleted entry is Detached after it.
+                bool isDeleted = tracking.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 await _drabetixContext.SaveChangesAsync();
-                // Checked after the save, when a deleted entry is Detached, so a successful delete
-                // returns false.
-                return tracking.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
+                return isDeleted;
 
             }
             catch (Exception ex)
@@ -113,8 +118,9 @@ namespace SqlLiteApp.Standard
         {
             try
             {
-                // Replacement deletes by Id and saves before inserting, so a failing insert loses
-                // the original record.
+                // Replacement deletes by Id and saves before inserting, in one transaction, so a
+                // failing insert keeps the original record.
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var record = await _drabetixContext.employeeModels.FirstOrDefaultAsync(x => x.Id == employeeModels.Id);
                 if (record != null)
                 {
@@ -131,10 +137,12 @@ namespace SqlLiteApp.Standard
                     await _drabetixContext.SaveChangesAsync();
                 }
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }

@@ -39,6 +39,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.InnerException?.ToString();
                 return false;
             }
@@ -88,6 +89,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var exp = await _drabetixContext.jC_KPIModels.FirstOrDefaultAsync(x => x.Id == jcKPIMonthly.Id);
                 if (exp != null)
                     if (_drabetixContext.Remove(exp) != null)
@@ -95,11 +97,13 @@ namespace SqlLiteApp.Standard
 
                 if ((await _drabetixContext.AddAsync(jcKPIMonthly)).State == EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
+                await transaction.CommitAsync();
                 return true;
 
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

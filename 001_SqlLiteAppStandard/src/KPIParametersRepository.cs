@@ -39,6 +39,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.InnerException?.ToString();
                 return false;
             }
@@ -64,7 +65,7 @@ namespace SqlLiteApp.Standard
 
         public async Task<List<KPIParameters>> GetBySEId(long Id)
         {
-            return await _drabetixContext.KPIParametersModel.ToListAsync();
+            return await _drabetixContext.KPIParametersModel.Where(x => x.StaffId == Id).ToListAsync();
         }
 
         public Task<IEnumerable<KPIParameters>> Query(Func<KPIParameters, bool> predicate)
@@ -78,9 +79,10 @@ namespace SqlLiteApp.Standard
             {
                 var exp = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == Id);
                 var removeEmployeeModel = _drabetixContext.Remove(exp);
+                bool isDeleted = (removeEmployeeModel.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
 
-                return removeEmployeeModel.State == EntityState.Deleted;
+                return isDeleted;
             }
             catch (Exception ex)
             {
@@ -92,6 +94,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var exp = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == parameters.Id);
                 if (exp != null)
                     if (_drabetixContext.Remove(exp) != null)
@@ -99,11 +102,13 @@ namespace SqlLiteApp.Standard
 
                 if ((await _drabetixContext.AddAsync(parameters)).State == EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
+                await transaction.CommitAsync();
                 return true;
 
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

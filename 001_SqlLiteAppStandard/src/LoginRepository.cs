@@ -33,6 +33,7 @@ namespace SqlLiteApp.Standard
                         login.LastName = loginModel.LastName;
                         login.Password = loginModel.Password;
                         _drabetixContext.Entry(login).State = EntityState.Modified;
+                        isAdded = true;
                     }
                     else
                     {
@@ -47,6 +48,7 @@ namespace SqlLiteApp.Standard
                 
             catch(Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }
@@ -79,9 +81,10 @@ namespace SqlLiteApp.Standard
             {
                 var exp = await _drabetixContext.LoginModel.FirstOrDefaultAsync(x => x.Id == Id);
                 var removeUserModel = _drabetixContext.Remove(exp);
+                bool isDeleted = (removeUserModel.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
 
-                return removeUserModel.State == EntityState.Deleted;
+                return isDeleted;
             }
             catch (Exception ex)
             {
@@ -93,6 +96,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var exp = await _drabetixContext.LoginModel.FirstOrDefaultAsync(x => x.Id == loginModel.Id);
                 if (exp != null) 
                     if(_drabetixContext.Remove(exp) != null)
@@ -100,11 +104,13 @@ namespace SqlLiteApp.Standard
                 
                 if ((await _drabetixContext.AddAsync(loginModel)).State == EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
+                await transaction.CommitAsync();
                 return true;
 
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

@@ -33,6 +33,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 return false;
             }
         }
@@ -65,9 +66,10 @@ namespace SqlLiteApp.Standard
             {
                 var exp = await _drabetixContext.loginUserModels.FirstOrDefaultAsync(x => x.Id == Id);
                 var removeUserModel = _drabetixContext.Remove(exp);
+                bool isDeleted = (removeUserModel.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
 
-                return removeUserModel.State == EntityState.Deleted;
+                return isDeleted;
             }
             catch (Exception ex)
             {
@@ -79,6 +81,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var exp = await _drabetixContext.loginUserModels.FirstOrDefaultAsync(x => x.Id == loginUser.Id);
                 if (exp != null)
                     if (_drabetixContext.Remove(exp) != null)
@@ -86,11 +89,13 @@ namespace SqlLiteApp.Standard
 
                 if ((await _drabetixContext.AddAsync(loginUser)).State == EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
+                await transaction.CommitAsync();
                 return true;
 
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

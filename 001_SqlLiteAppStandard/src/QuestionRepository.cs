@@ -41,12 +41,13 @@ namespace SqlLiteApp.Standard
                         ss.Type = item.Type;
 
                         _drabetixContext.Entry(ss).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                        isAdded = true;
                     }
                     else
                     {
                         var status = await _drabetixContext.AddAsync(item);
-                        // isAdded reflects only the last inserted item; a list of only updates, or
-                        // an empty list, returns false.
+                        // isAdded is set by any inserted or updated item; an empty list returns
+                        // false.
                         isAdded = status.State == Microsoft.EntityFrameworkCore.EntityState.Added;
                     }
                 }
@@ -57,6 +58,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 // Any exception, including a constraint error on save, ends in false with no
                 // detail passed back.
                 ex.InnerException?.ToString();
@@ -100,9 +102,10 @@ namespace SqlLiteApp.Standard
                 // false.
                 var AddQuestions = await _drabetixContext.questions.FirstOrDefaultAsync(x => x.Id == Id);
                 var wasRemoved = _drabetixContext.Remove(AddQuestions);
+                bool isDeleted = wasRemoved.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 await _drabetixContext.SaveChangesAsync();
 
-                return wasRemoved.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
+                return isDeleted;
             }
             catch (Exception ex)
             {
@@ -112,13 +115,14 @@ namespace SqlLiteApp.Standard
 
         }
         /// <summary>
-        /// Replaces the row by deleting it and inserting the passed object, in two separate saves.
+        /// Replaces the row by deleting it and inserting the passed object, in two saves of one
+        /// transaction.
         /// </summary>
         public async Task<bool> Update(Questions user)
         {
             try
             {
-
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
                 var ss = await _drabetixContext.questions.FirstOrDefaultAsync(x => x.Id == user.Id);
                 if (ss != null)
@@ -132,10 +136,12 @@ namespace SqlLiteApp.Standard
                 if ((await _drabetixContext.AddAsync(user)).State == Microsoft.EntityFrameworkCore.EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

@@ -39,6 +39,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.InnerException?.ToString();
                 return false;
             }
@@ -88,12 +89,14 @@ namespace SqlLiteApp.Standard
 
         }
         /// <summary>
-        /// Delete then insert in two saves; if the insert fails, the old row stays deleted.
+        /// Delete then insert in two saves of one transaction; if the insert fails, the old row is
+        /// kept.
         /// </summary>
         public async Task<bool> Update(SA_KPIModel saKPIMonthly)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
                 var ss = await _drabetixContext.sA_KPIModels.FirstOrDefaultAsync(x => x.Id == saKPIMonthly.Id);
                 if (ss != null)
@@ -105,10 +108,12 @@ namespace SqlLiteApp.Standard
                 if ((await _drabetixContext.AddAsync(saKPIMonthly)).State == Microsoft.EntityFrameworkCore.EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

@@ -39,8 +39,8 @@ namespace SqlLiteApp.Standard
                         if (ScheduleModel == null)
                         {
                             var status = await _drabetixContext.AddAsync(item);
-                            // isAdded keeps the state of the last inserted item only; a list of
-                            // only matches returns false.
+                            // isAdded is set by any inserted or matched item; an empty list
+                            // returns false.
                             isAdded = status.State == Microsoft.EntityFrameworkCore.EntityState.Added;
                         }
                         else
@@ -48,6 +48,7 @@ namespace SqlLiteApp.Standard
                             ScheduleModel.DealerName = item.DealerName;
                             ScheduleModel.SheduleDate = item.SheduleDate;
                             _drabetixContext.Entry(ScheduleModel).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                            isAdded = true;
                         }
                     }
                 }
@@ -57,6 +58,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }
@@ -103,13 +105,14 @@ namespace SqlLiteApp.Standard
 
         }
         /// <summary>
-        /// Delete-then-insert in two saves; a failed insert leaves the old row removed and returns
-        /// false.
+        /// Delete-then-insert in two saves of one transaction; a failed insert keeps the old row
+        /// and returns false.
         /// </summary>
         public async Task<bool> Update(Schedule calender)
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
                 var ss = await _drabetixContext.schedule.FirstOrDefaultAsync(x => x.Id == calender.Id);
                 if (ss != null)
@@ -121,10 +124,12 @@ namespace SqlLiteApp.Standard
                 if ((await _drabetixContext.AddAsync(calender)).State == Microsoft.EntityFrameworkCore.EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

@@ -43,12 +43,13 @@ namespace SqlLiteApp.Standard
                             Model.DealerName = item.DealerName;
                             Model.DealerCode = item.DealerCode;
                             _drabetixContext.Entry(Model).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                            isAdded = true;
                         }
                         else
                         {
                             var status = await _drabetixContext.AddAsync(item);
-                            // Only the last inserted item sets the result; updates alone or an
-                            // empty list return false.
+                            // Inserted and updated items both set the result; an empty list
+                            // returns false.
                             isAdded = status.State == Microsoft.EntityFrameworkCore.EntityState.Added;
                         }
                     }
@@ -59,6 +60,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.InnerException?.ToString();
                 return false;
             }
@@ -90,11 +92,12 @@ namespace SqlLiteApp.Standard
             {
                 // FindAsync returns null for an unknown Id; Remove then throws and the method
                 // returns false.
-                var survey = await _drabetixContext.scheduleSupport.FindAsync(Id);
+                var survey = await _drabetixContext.scheduleSupport.FindAsync((int)Id);
                 var wasRemoved = _drabetixContext.Remove(survey);
+                bool isDeleted = wasRemoved.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 await _drabetixContext.SaveChangesAsync();
 
-                return wasRemoved.State == Microsoft.EntityFrameworkCore.EntityState.Deleted;
+                return isDeleted;
             }
             catch (Exception ex)
             {
@@ -110,6 +113,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
                 var ss = await _drabetixContext.scheduleSupport.FirstOrDefaultAsync(x => x.Id == scheduleSupportModels.Id && x.ScheduleId == scheduleSupportModels.ScheduleId);
                 if (ss != null)
@@ -123,10 +127,12 @@ namespace SqlLiteApp.Standard
                 if ((await _drabetixContext.AddAsync(scheduleSupportModels)).State == Microsoft.EntityFrameworkCore.EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }

@@ -34,6 +34,7 @@ namespace SqlLiteApp.Standard
                         skill.staffId = item.staffId;
                         skill.Category = item.Category;
                         _drabetixContext.Entry(skill).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                        isAdded = true;
                     }
                     else
                     {
@@ -46,6 +47,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }
@@ -88,6 +90,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var record = await _drabetixContext.skillMatrics.FirstOrDefaultAsync(x => x.Id == skill.Id);
                 if (record != null && _drabetixContext.Remove(record) != null)
                 {
@@ -100,10 +103,12 @@ namespace SqlLiteApp.Standard
                     await _drabetixContext.SaveChangesAsync();
                 }
 
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 var z = ex.ToString();
                 return false;
             }

@@ -32,6 +32,7 @@ namespace SqlLiteApp.Standard
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 return false;
             }
         }
@@ -78,6 +79,7 @@ namespace SqlLiteApp.Standard
         {
             try
             {
+                using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 var exp = await _drabetixContext.trainerAttendanceModel.FirstOrDefaultAsync(x => x.Id == attendance.Id);
                 if (exp != null)
                     if (_drabetixContext.Remove(exp) != null)
@@ -85,10 +87,12 @@ namespace SqlLiteApp.Standard
 
                 if ((await _drabetixContext.AddAsync(attendance)).State == EntityState.Added)
                     await _drabetixContext.SaveChangesAsync();
+                await transaction.CommitAsync();
                 return true;
             }
             catch (Exception ex)
             {
+                _drabetixContext.ChangeTracker.Clear();
                 ex.ToString();
                 return false;
             }
