@@ -1,15 +1,12 @@
+using TestXamarinApp.Model;
+using TestXamarinApp.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
 namespace TestXamarinApp.Views
 {
-	using global::Xamarin.Forms.Internals;
-	using global::Xamarin.Forms;
-	using global::Xamarin.Forms.Xaml;
-	using global::Xamarin.Forms.Xaml.Internals;
-
-	using TestXamarinApp.Model;
-	using TestXamarinApp.ViewModels;
-
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class JC_MonthlyKPI: global::Xamarin.Forms.ContentPage
+	public partial class JC_MonthlyKPI : ContentPage
 	{
 		public JC_MonthlyKPI(SkillMatrics skillMatrics)
 		{

@@ -1,4 +1,8 @@
-using Xamarin.Forms;using Xamarin.Forms.Xaml;using System.Collections;using System.Collections.Generic;using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
 using TestXamarinApp.ViewModels;
 
 namespace TestXamarinApp.Views

@@ -16,7 +16,7 @@ namespace TestXamarinApp.Views
 
             // Every binding on this page (the KPI fields, SaveCommand and HomeCommand) resolves
             // against this view model.
-            this.BindingContext = (new CRM_KPIViewModel(skillMatrics));
+            this.BindingContext = new CRM_KPIViewModel(skillMatrics);
         }
     }
 }
