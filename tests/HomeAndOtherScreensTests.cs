@@ -104,10 +104,10 @@ namespace TestXamarinApp.Tests
             using var app = new AppSession();
             app.LogIn();
             app.Do("open Chart");
-            Assert.Contains("chart BarcHart1: Sep=60, Oct=60, Nov=76.7", app.Device.Screen);
-            Assert.Contains("chart BarcHart3: Sep=70, Oct=65, Nov=80", app.Device.Screen);
-            Assert.Contains("label lbl_title6: Closing" + Environment.NewLine + "chart BarcHart6: Sep=50, Oct=50, Nov=60", app.Device.Screen);
-            app.Do("tap BarcHart6");
+            Assert.Contains("chart BarChart1: Sep=60, Oct=60, Nov=76.7", app.Device.Screen);
+            Assert.Contains("chart BarChart3: Sep=70, Oct=65, Nov=80", app.Device.Screen);
+            Assert.Contains("label lbl_title6: Closing" + Environment.NewLine + "chart BarChart6: Sep=50, Oct=50, Nov=60", app.Device.Screen);
+            app.Do("tap BarChart6");
             Assert.StartsWith("=== HomePage", app.Device.Screen);
         }
 

@@ -11,7 +11,6 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using Xamarin.Forms.Internals;
 using Plugin.RestClient;
-using Xamarin.Forms;
 using TestXamarinApp.Model;
 using TestXamarinApp.Services;
 using TestXamarinApp.Views;
@@ -23,9 +22,8 @@ namespace TestXamarinApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Chart : ContentPage
     {
-        object restclient;
         /// <summary>
-        /// The six loaders match the six grid rows in the XAML, where each BarcHart view sits under
+        /// The six loaders match the six grid rows in the XAML, where each BarChart view sits under
         /// its stage title.
         /// </summary>
         public Chart()
@@ -43,7 +41,7 @@ namespace TestXamarinApp.Views
 
         }
         /// <summary>
-        /// Loads the greeting averages into BarcHart1, with one bar per returned item and the month
+        /// Loads the greeting averages into BarChart1, with one bar per returned item and the month
         /// as its label.
         /// </summary>
         private async void GetChartsData()
@@ -69,12 +67,12 @@ namespace TestXamarinApp.Views
                     // The chart is rebuilt after every entry is added and holds the same list, so
                     // after the loop it shows every month returned. If the result is null or
                     // empty, this line never runs and the view keeps no chart.
-                    BarcHart1.Chart = new BarChart { Entries = entries, LabelTextSize=25, LabelOrientation=Orientation.Horizontal, ValueLabelOrientation=Orientation.Horizontal};
+                    BarChart1.Chart = new BarChart { Entries = entries, LabelTextSize=25, LabelOrientation=Orientation.Horizontal, ValueLabelOrientation=Orientation.Horizontal};
                 }
             }
         }
         /// <summary>
-        /// Loads the consultation averages into BarcHart2.
+        /// Loads the consultation averages into BarChart2.
         /// </summary>
         private async void GetChartConsultation()
         {
@@ -92,12 +90,12 @@ namespace TestXamarinApp.Views
                         Label = item.Month.ToString(),
                         ValueLabel = item.Average.ToString()
                     });
-                    BarcHart2.Chart = new BarChart { Entries = entries,LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
+                    BarChart2.Chart = new BarChart { Entries = entries,LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
                 }
             }
         }
         /// <summary>
-        /// Loads the demo averages into BarcHart3.
+        /// Loads the demo averages into BarChart3.
         /// </summary>
         private async void GetChartDemo()
         {
@@ -115,12 +113,12 @@ namespace TestXamarinApp.Views
                         Label = item.Month.ToString(),
                         ValueLabel = item.Average.ToString()
                     });
-                    BarcHart3.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
+                    BarChart3.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
                 }
             }
         }
         /// <summary>
-        /// Loads the test drive averages into BarcHart4.
+        /// Loads the test drive averages into BarChart4.
         /// </summary>
         private async void GetChartTestDrive()
         {
@@ -138,12 +136,12 @@ namespace TestXamarinApp.Views
                         Label = item.Month.ToString(),
                         ValueLabel = item.Average.ToString()
                     });
-                    BarcHart4.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
+                    BarChart4.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
                 }
             }
         }
         /// <summary>
-        /// Loads the objection handling averages into BarcHart5.
+        /// Loads the objection handling averages into BarChart5.
         /// </summary>
         private async void GetChartObjectionHandling()
         {
@@ -161,7 +159,7 @@ namespace TestXamarinApp.Views
                         Label = item.Month.ToString(),
                         ValueLabel = item.Average.ToString()
                     });
-                    BarcHart5.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
+                    BarChart5.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
                 }
             }
         }
@@ -169,7 +167,7 @@ namespace TestXamarinApp.Views
         {
             List<Entry> entries = new List<Entry>();
             RestClient<BarChartModel> restClient = new RestClient<BarChartModel>();
-            // This fills BarcHart6, the view under the "Closing" title, with the closing averages.
+            // This fills BarChart6, the view under the "Closing" title, with the closing averages.
             var Result = await restClient.GetClosing();
 
             if (Result != null)
@@ -182,7 +180,7 @@ namespace TestXamarinApp.Views
                         Label = item.Month.ToString(),
                         ValueLabel = item.Average.ToString()
                     });
-                    BarcHart6.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
+                    BarChart6.Chart = new BarChart { Entries = entries, LabelTextSize = 25, LabelOrientation = Orientation.Horizontal, ValueLabelOrientation = Orientation.Horizontal };
                 }
             }
         }
