@@ -35,7 +35,7 @@ namespace TestXamarinApp.ViewModels
         private string _employeeRole;
         private string _glmsID;
         private string _joiningDate;
-        private string _mobibeNumber;
+        private string _mobileNumber;
         private string _emailID;
         private string _photo;
         private List<EmployeeModel> _newStaff;

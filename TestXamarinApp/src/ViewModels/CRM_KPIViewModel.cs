@@ -49,7 +49,7 @@ namespace TestXamarinApp.ViewModels
         {
             Initialize();
             staffId = Convert.ToInt32(skill.staffId);
-            skillId = Convert.ToInt32(skill.SkillMatrixId);
+            skillId = skill.SkillMatrixId;
             employeeCode = skill.EmployeeCode;
             supportDataLoaded = getSupportData();
             getData();
@@ -136,9 +136,7 @@ namespace TestXamarinApp.ViewModels
         public async void getData()
         {
             await supportDataLoaded;
-            List<CRM_KPIModel> finalKPIAnswerList = new List<CRM_KPIModel>();
-
-            finalKPIAnswerList = await _CRM_KPIRepository.Get();
+            List<CRM_KPIModel> finalKPIAnswerList = await _CRM_KPIRepository.Get();
 
             if (finalKPIAnswerList != null)
             {
@@ -200,9 +198,9 @@ namespace TestXamarinApp.ViewModels
                 var SkillList = await _skillMatricesRepository.Get();
                 if (SkillList != null)
                 {
-                    var finalSkillList = SkillList.FirstOrDefault(x => x.SkillMatrixId == skillId && x.EmployeeCode == employeeCode && x.ScheduleId == scheduleId);
-                    finalSkillList.StatusImg = "check_true.png";
-                    await _skillMatricesRepository.Update(finalSkillList);
+                    var currentSkill = SkillList.FirstOrDefault(x => x.SkillMatrixId == skillId && x.EmployeeCode == employeeCode && x.ScheduleId == scheduleId);
+                    currentSkill.StatusImg = "check_true.png";
+                    await _skillMatricesRepository.Update(currentSkill);
 
                 }
 

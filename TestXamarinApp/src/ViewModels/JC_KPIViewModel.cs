@@ -50,7 +50,7 @@ namespace TestXamarinApp.ViewModels
         {
             Initialize();
             staffId = Convert.ToInt32(skill.staffId);
-            skillId = Convert.ToInt32(skill.SkillMatrixId);
+            skillId = skill.SkillMatrixId;
             employeeCode = skill.EmployeeCode;
             supportDataLoaded = getSupportData();
             getData();
@@ -118,18 +118,17 @@ namespace TestXamarinApp.ViewModels
         public async void getData()
         {
             await supportDataLoaded;
-            List<JC_KPIModel> phList = new List<JC_KPIModel>();
-            phList = await _JC_KPIRepository.Get();
-            if (phList.Count > 0)
+            List<JC_KPIModel> kpiList = await _JC_KPIRepository.Get();
+            if (kpiList.Count > 0)
             {
-                List<JC_KPIModel> emp = phList.Where(x => x.TrainnerId == userLoginId && x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode && x.SkillId == skillId).ToList();
+                List<JC_KPIModel> matches = kpiList.Where(x => x.TrainnerId == userLoginId && x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode && x.SkillId == skillId).ToList();
 
-                if (emp.Count > 0)
+                if (matches.Count > 0)
                 {
                     update = true;
-                    foreach (JC_KPIModel temp in emp)
+                    foreach (JC_KPIModel item in matches)
                     {
-                        if (temp.UsageJPCB == "Yes")
+                        if (item.UsageJPCB == "Yes")
                         {
                             JPCB = true;
                         }
@@ -137,12 +136,12 @@ namespace TestXamarinApp.ViewModels
                         {
                             JPCB = false;
                         }
-                        KPIAnswerId = Convert.ToInt32(temp.Id);
-                        repeateRepair = temp.RepeatRepair;
-                        serviveQualityComplaintRate = temp.ServiceQualityComplaintRate;
-                        cptv = temp.CPTV;
-                        art = temp.ART;
-                        usageOfJPCB = temp.UsageJPCB;
+                        KPIAnswerId = Convert.ToInt32(item.Id);
+                        repeateRepair = item.RepeatRepair;
+                        serviveQualityComplaintRate = item.ServiceQualityComplaintRate;
+                        cptv = item.CPTV;
+                        art = item.ART;
+                        usageOfJPCB = item.UsageJPCB;
                     }
                     OnPropertyChanged(string.Empty);
                 }
@@ -203,9 +202,9 @@ namespace TestXamarinApp.ViewModels
 
                         if (update == true)
                         {
-                            foreach (JC_KPIModel temp in KPIAnswerList)
+                            foreach (JC_KPIModel answer in KPIAnswerList)
                             {
-                                await _JC_KPIRepository.Update(temp);
+                                await _JC_KPIRepository.Update(answer);
                             }
 
                         }

@@ -55,7 +55,7 @@ namespace TestXamarinApp.ViewModels
             _employeeRepository = _imyInterface.employeeRepository();
             _skillMatricesRepository = _imyInterface.skillMatricesRepository();
             staffId = Convert.ToInt32(skill.staffId);
-            skillId = Convert.ToInt32(skill.SkillMatrixId);
+            skillId = skill.SkillMatrixId;
             employeeCode = skill.EmployeeCode;
             supportDataLoaded = getSupportData();
             getTrainingStatus();
@@ -89,23 +89,22 @@ namespace TestXamarinApp.ViewModels
         public async void getData()
         {
             await supportDataLoaded;
-            List<KPIParameters> phList = new List<KPIParameters>();
-            phList = await _iKPIParametersRepository.Get();
-            if (phList.Count > 0)
+            List<KPIParameters> kpiList = await _iKPIParametersRepository.Get();
+            if (kpiList.Count > 0)
             {
-                List<KPIParameters> emp = phList.Where(x => x.TrainnerId == userLoginId && x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode && x.StaffId == staffId && x.SkillId == skillId).ToList();
+                List<KPIParameters> matches = kpiList.Where(x => x.TrainnerId == userLoginId && x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode && x.StaffId == staffId && x.SkillId == skillId).ToList();
 
-                if (emp.Count > 0)
+                if (matches.Count > 0)
                 {
                     update = true;
-                    foreach (KPIParameters item in emp)
+                    foreach (KPIParameters item in matches)
                     {
-                        TrainingStatus trainingStatus1 = _trainingStatus.FirstOrDefault(x => x.Status == item.TrainingStatus);
+                        TrainingStatus trainingStatus = _trainingStatus.FirstOrDefault(x => x.Status == item.TrainingStatus);
                         KPIAnswerId = item.Id;
                         Enquires = item.NumberOfEnquiry;
                         Bookings = item.NumberOfBookings;
                         Deliveries = item.NumberOfDelivires;
-                        TStatus = trainingStatus1;
+                        TStatus = trainingStatus;
                     }
                 }
             }
@@ -173,9 +172,9 @@ namespace TestXamarinApp.ViewModels
                         await saveData();
                         if (update == true)
                         {
-                            foreach (KPIParameters temp in KPIAnswerList)
+                            foreach (KPIParameters answer in KPIAnswerList)
                             {
-                                await _iKPIParametersRepository.Update(temp);
+                                await _iKPIParametersRepository.Update(answer);
                             }
 
                         }

@@ -20,7 +20,7 @@ namespace TestXamarinApp.ViewModels
 
         private IDEQuestionsRepository _deQuestionsRepository;
         private IQuestionRepository _questionRepository;
-        private IScheduleSupportModelRepository _ScheduleSupportModel;
+        private IScheduleSupportModelRepository _scheduleSupportModelRepository;
         private ISkillMatricesRepository _skillMatricesRepository;
         private IDESkillParametersRepository _dESkillParametersRepository;
         private ILoginUserDetailRepository _loginUserDetailRepository;
@@ -95,7 +95,7 @@ namespace TestXamarinApp.ViewModels
             _questionRepository = _imyInterface.questionRepository();
             _loginRepository = _imyInterface.loginRepository();
             _deQuestionsRepository = _imyInterface.dEQuestionsRepository();
-            _ScheduleSupportModel = _imyInterface.scheduleSupportModelRepository();
+            _scheduleSupportModelRepository = _imyInterface.scheduleSupportModelRepository();
             _skillMatricesRepository = _imyInterface.skillMatricesRepository();
             _dESkillParametersRepository = _imyInterface.dESkillParametersRepository();
             _loginUserDetailRepository = _imyInterface.loginUserDetailRepository();

@@ -18,7 +18,7 @@ namespace TestXamarinApp.ViewModels
     {
         private IEmployeeRepository _employeeRepository;
         private ObservableCollection<Users> users;
-        private ObservableCollection<Questions> Questions;
+        private ObservableCollection<Questions> _questions;
         private ObservableCollection<SkillMatrics> _skillMatrics;
         private  ObservableCollection<DealerSkillParameters> _dealerSkillParameters;
         private ObservableCollection<DealerQuestions> _dealerQuestions;
@@ -60,11 +60,11 @@ namespace TestXamarinApp.ViewModels
 
         public ObservableCollection<Questions> questionsList
         {
-            get => Questions;
+            get => _questions;
 
             set
             {
-                Questions = value;
+                _questions = value;
 
                 OnPropertyChanged(nameof(questionsList));
             }
@@ -133,7 +133,7 @@ namespace TestXamarinApp.ViewModels
 
         public void getQuestions()
         {
-            Questions = new ObservableCollection<Questions>();
+            _questions = new ObservableCollection<Questions>();
 
         }
 

@@ -76,7 +76,7 @@ namespace TestXamarinApp.ViewModels
         {
             Initialize();
             staffId = Convert.ToInt32(skill.staffId);
-            skillId = Convert.ToInt32(skill.SkillMatrixId);
+            skillId = skill.SkillMatrixId;
             employeeCode = skill.EmployeeCode;
             supportDataLoaded = getSupportData();
 
@@ -149,8 +149,7 @@ namespace TestXamarinApp.ViewModels
         public async void getData()
         {
             await supportDataLoaded;
-            List<SA_KPIModel> data = new List<SA_KPIModel>();
-            data = await _SA_KPIRepository.Get();
+            List<SA_KPIModel> data = await _SA_KPIRepository.Get();
             if (data.Count > 0)
             {
                 // An earlier rating belongs to this form only when trainer, schedule, employee
@@ -162,23 +161,23 @@ namespace TestXamarinApp.ViewModels
                     // This flag decides whether SaveCommand updates the existing record or adds a
                     // new one.
                     update = true;
-                    foreach (SA_KPIModel tra in SA_KPIList)
+                    foreach (SA_KPIModel item in SA_KPIList)
                     {
                         // The stored Id is carried into saveData so that Update targets the
                         // existing row. For a new rating it stays 0.
-                        KPIAnswerId = Convert.ToInt32(tra.Id);
-                        onTimeDelivery = tra.OnTimeDelivery;
-                        onTimeService = tra.ExpressServiceOnTimeDelivery;
-                        sameDayDelivery = tra.SameDayDelivery;
+                        KPIAnswerId = Convert.ToInt32(item.Id);
+                        onTimeDelivery = item.OnTimeDelivery;
+                        onTimeService = item.ExpressServiceOnTimeDelivery;
+                        sameDayDelivery = item.SameDayDelivery;
                         // The loaded appearance score is replaced in saveData by the value
                         // recomputed from the four checkboxes.
-                        SA_Appearance = tra.Appearance;
-                        instantFeedback = tra.InstantFeedback;
-                        repeatRepair = tra.RepeatRepair;
-                        Hair = tra.CombedHair;
-                        Shoes = tra.PolishedShoes;
-                        Uniform = tra.ProperUniform;
-                        ICard = tra.IdentityCard;
+                        SA_Appearance = item.Appearance;
+                        instantFeedback = item.InstantFeedback;
+                        repeatRepair = item.RepeatRepair;
+                        Hair = item.CombedHair;
+                        Shoes = item.PolishedShoes;
+                        Uniform = item.ProperUniform;
+                        ICard = item.IdentityCard;
                     }
                     OnPropertyChanged(string.Empty);
                 }
@@ -187,12 +186,12 @@ namespace TestXamarinApp.ViewModels
         public async Task saveData()
         {
             KPIAnswerList = new List<SA_KPIModel>();
-            var list_ = await _loginRepository.Get();
-            if (list_ != null)
+            var loginList = await _loginRepository.Get();
+            if (loginList != null)
             {
                 // The trainer id is read again here so the saved record uses the login stored at
                 // save time.
-                userLoginId = Convert.ToInt32(list_[0].userID);
+                userLoginId = Convert.ToInt32(loginList[0].userID);
             }
 
             if (Hair == true)
@@ -249,17 +248,17 @@ namespace TestXamarinApp.ViewModels
                 ProperUniform = Uniform,
                 IdentityCard = ICard
             });
-            var data = await _skillMatricesRepository.Get();
-            if (data != null)
+            var skillMatricsList = await _skillMatricesRepository.Get();
+            if (skillMatricsList != null)
             {
                 // The skill row is matched by skill id, employee code and schedule. If no row
                 // matches, the skill is not marked done.
-                var skillList = data.FirstOrDefault(x => x.SkillMatrixId == skillId && x.EmployeeCode == employeeCode && x.ScheduleId == scheduleId);
-                if (skillList != null)
+                var currentSkill = skillMatricsList.FirstOrDefault(x => x.SkillMatrixId == skillId && x.EmployeeCode == employeeCode && x.ScheduleId == scheduleId);
+                if (currentSkill != null)
                 {
                     // The skill is marked done by switching its status image.
-                    skillList.StatusImg = "check_true.png";
-                    await _skillMatricesRepository.Update(skillList);
+                    currentSkill.StatusImg = "check_true.png";
+                    await _skillMatricesRepository.Update(currentSkill);
                 }
             }
         }
@@ -290,16 +289,16 @@ namespace TestXamarinApp.ViewModels
                             await _SA_KPIRepository.Add(KPIAnswerList);
                         }
 
-                        var employee = await _employeeRepository.Get();
-                        if (employee != null)
+                        var empList = await _employeeRepository.Get();
+                        if (empList != null)
                         {
                             // The name is looked up only to pass to the profile page. If no
                             // employee matches, staffName keeps its earlier value, null on a fresh
                             // instance.
-                            var employList = employee.FirstOrDefault(x => x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode);
-                            if (employList != null)
+                            var currentEmployee = empList.FirstOrDefault(x => x.ScheduleId == scheduleId && x.EmployeeCode == employeeCode);
+                            if (currentEmployee != null)
                             {
-                                staffName = employList.EmployeeName;
+                                staffName = currentEmployee.EmployeeName;
                             }
                         }
                         NavigationService navigationService = new NavigationService();

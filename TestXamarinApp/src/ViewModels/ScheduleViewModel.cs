@@ -21,7 +21,7 @@ namespace TestXamarinApp.ViewModels
         IDEQuestionsRepository _deQuestionsRepository;
         ISkillMatricesRepository _skillMatricesRepository;
         IDESkillParametersRepository _dESkillParametersRepository;
-        IScheduleSupportModelRepository _ScheduleSupportModel;
+        IScheduleSupportModelRepository _scheduleSupportModelRepository;
         IScheduleRepository _scheduleRepository;
         List<ScheduleSupportModel> support = new List<ScheduleSupportModel>();
         ScheduleAppointmentCollection _schedulelist = new ScheduleAppointmentCollection();
@@ -105,9 +105,9 @@ namespace TestXamarinApp.ViewModels
 
 		private void InitializeDataAsync()
 		{
-			iMyInterface vi = DependencyService.Get<iMyInterface>();
-			_scheduleRepository = vi.scheduleRepository();
-			_dealerRepository = vi.dealerRepository();
+			iMyInterface myInterface = DependencyService.Get<iMyInterface>();
+			_scheduleRepository = myInterface.scheduleRepository();
+			_dealerRepository = myInterface.dealerRepository();
 		}
 
 		public async System.Threading.Tasks.Task get_data()
@@ -130,14 +130,14 @@ namespace TestXamarinApp.ViewModels
 			sscheduleVisible = false;
 
 			List<SkillMatrics> _SkillMatrics = new List<SkillMatrics>();
-			iMyInterface vi = DependencyService.Get<iMyInterface>();
-			_loginRepository = vi.loginRepository();
-			_questionRepository = vi.questionRepository();
-			_deQuestionsRepository = vi.dEQuestionsRepository();
-			_skillMatricesRepository = vi.skillMatricesRepository();
-			_dESkillParametersRepository = vi.dESkillParametersRepository();
-			_ScheduleSupportModel = vi.scheduleSupportModelRepository();
-			_employeeRepository = vi.employeeRepository();
+			iMyInterface myInterface = DependencyService.Get<iMyInterface>();
+			_loginRepository = myInterface.loginRepository();
+			_questionRepository = myInterface.questionRepository();
+			_deQuestionsRepository = myInterface.dEQuestionsRepository();
+			_skillMatricesRepository = myInterface.skillMatricesRepository();
+			_dESkillParametersRepository = myInterface.dESkillParametersRepository();
+			_scheduleSupportModelRepository = myInterface.scheduleSupportModelRepository();
+			_employeeRepository = myInterface.employeeRepository();
 
             LoginModel loginModel = new LoginModel();
 
@@ -184,7 +184,7 @@ namespace TestXamarinApp.ViewModels
 						await _loginRepository.Add(loginModel);
 						await _scheduleRepository.Add(schedules);
                        
-                        RestClient<DealerModel> apiService1 = new RestClient<DealerModel>();
+                        RestClient<DealerModel> dealerClient = new RestClient<DealerModel>();
 						foreach (var item in calenderModels)
 						{
 
@@ -203,7 +203,7 @@ namespace TestXamarinApp.ViewModels
 								await _dealerRepository.Update(item);
 							}
 						}
-						List<DealerModel> dealerModels = await apiService1.GetDealerAsync(EmployeeDealerId.Trim(','));
+						List<DealerModel> dealerModels = await dealerClient.GetDealerAsync(EmployeeDealerId.Trim(','));
                        
 						if (dealerModels.Count > 0)
 						{
@@ -232,7 +232,7 @@ namespace TestXamarinApp.ViewModels
 								}
 							}
 						}
-						RestClient<EmployeeModel> apiService2 = new RestClient<EmployeeModel>();
+						RestClient<EmployeeModel> employeeClient = new RestClient<EmployeeModel>();
 						foreach (var item in dealerModels)
 						{
 							DealerId += item.DealerId + ",";
@@ -265,68 +265,67 @@ namespace TestXamarinApp.ViewModels
 						{
 							foreach (var item in Schedule)
 							{
-                                List<EmployeeModel> employeeModels = new List<EmployeeModel>();
-								employeeModels = await apiService2.GetEmployeeCharts(item.DealerId.ToString(), trainer, ScheduleID.Trim(','));
+                                List<EmployeeModel> employeeModels = await employeeClient.GetEmployeeCharts(item.DealerId.ToString(), trainer, ScheduleID.Trim(','));
 								if (employeeModels.Count > 0)
 								{
 									foreach (var emp in employeeModels)
 									{
-										List<SkillMatrics> _SkillMatricss = new List<SkillMatrics>();
+										List<SkillMatrics> allSkills = new List<SkillMatrics>();
 										emp.ScheduleId = item.Id;
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 1, Name = "Greetings", IsSale = "S", StatusImg = "minus.png", Category = null });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 2, Name = "Consultation", IsSale = "S", StatusImg = "minus.png", Category = null });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 3, Name = "Demo", IsSale = "S", StatusImg = "minus.png", Category = null });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 4, Name = "Test Drive", IsSale = "S", StatusImg = "minus.png", Category = null });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 5, Name = "Objection Handling", IsSale = "S", StatusImg = "minus.png", Category = null });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 6, Name = "Closing", IsSale = "S", StatusImg = "minus.png", Category = null });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 7, Name = "Pro Active Contact & Appointment", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 8, Name = "Service Reception", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 9, Name = "Service work", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 10, Name = "Vehicle Delivery", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 11, Name = "Pro Active Contact & Appointment", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 12, Name = "Service Reception", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 13, Name = "Vehicle Delivery", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 14, Name = "Job Progress Control", IsSale = "AS", StatusImg = "minus.png", Category = "JC" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 15, Name = "Service Work", IsSale = "AS", StatusImg = "minus.png", Category = "JC" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 16, Name = "KPI Ratings", IsSale = "S", StatusImg = "minus.png", Category = "S" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 17, Name = "KPI Ratings", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 18, Name = "KPI Ratings", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
-										_SkillMatricss.Add(new SkillMatrics() { SkillMatrixId = 19, Name = "KPI Ratings", IsSale = "AS", StatusImg = "minus.png", Category = "JC" });
-										foreach (var skillss in _SkillMatricss)
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 1, Name = "Greetings", IsSale = "S", StatusImg = "minus.png", Category = null });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 2, Name = "Consultation", IsSale = "S", StatusImg = "minus.png", Category = null });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 3, Name = "Demo", IsSale = "S", StatusImg = "minus.png", Category = null });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 4, Name = "Test Drive", IsSale = "S", StatusImg = "minus.png", Category = null });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 5, Name = "Objection Handling", IsSale = "S", StatusImg = "minus.png", Category = null });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 6, Name = "Closing", IsSale = "S", StatusImg = "minus.png", Category = null });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 7, Name = "Pro Active Contact & Appointment", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 8, Name = "Service Reception", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 9, Name = "Service work", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 10, Name = "Vehicle Delivery", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 11, Name = "Pro Active Contact & Appointment", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 12, Name = "Service Reception", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 13, Name = "Vehicle Delivery", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 14, Name = "Job Progress Control", IsSale = "AS", StatusImg = "minus.png", Category = "JC" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 15, Name = "Service Work", IsSale = "AS", StatusImg = "minus.png", Category = "JC" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 16, Name = "KPI Ratings", IsSale = "S", StatusImg = "minus.png", Category = "S" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 17, Name = "KPI Ratings", IsSale = "AS", StatusImg = "minus.png", Category = "SA" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 18, Name = "KPI Ratings", IsSale = "AS", StatusImg = "minus.png", Category = "CRM" });
+										allSkills.Add(new SkillMatrics() { SkillMatrixId = 19, Name = "KPI Ratings", IsSale = "AS", StatusImg = "minus.png", Category = "JC" });
+										foreach (var skill in allSkills)
 										{
-											if (emp.IsSales == "S" && skillss.IsSale == "S")
+											if (emp.IsSales == "S" && skill.IsSale == "S")
 											{
                                                 
 												_SkillMatrics.Add(new SkillMatrics()
 												{
-													SkillMatrixId = skillss.SkillMatrixId,
-													Name = skillss.Name,
-													IsSale = skillss.IsSale,
-													StatusImg = skillss.StatusImg,
+													SkillMatrixId = skill.SkillMatrixId,
+													Name = skill.Name,
+													IsSale = skill.IsSale,
+													StatusImg = skill.StatusImg,
 													staffId = emp.EmployeeId,
 													EmployeeCode = emp.EmployeeCode,
 													Category = "S",
 													ScheduleId = item.Id
 												});
 											}
-											else if (emp.IsSales == "AS" && skillss.IsSale == "AS" && emp.Category == skillss.Category)
+											else if (emp.IsSales == "AS" && skill.IsSale == "AS" && emp.Category == skill.Category)
 											{
                                                 
 												_SkillMatrics.Add(new SkillMatrics()
 												{
-													SkillMatrixId = skillss.SkillMatrixId,
-													Name = skillss.Name,
-													IsSale = skillss.IsSale,
-													StatusImg = skillss.StatusImg,
+													SkillMatrixId = skill.SkillMatrixId,
+													Name = skill.Name,
+													IsSale = skill.IsSale,
+													StatusImg = skill.StatusImg,
 													staffId = emp.EmployeeId,
 													EmployeeCode = emp.EmployeeCode,
-													Category = skillss.Category,
+													Category = skill.Category,
 													ScheduleId = item.Id
 												});
 											}
 										}
 
-                                        _SkillMatrics = _SkillMatrics.OrderBy(y => { return (y.SkillMatrixId); }).ToList();
+                                        _SkillMatrics = _SkillMatrics.OrderBy(y => y.SkillMatrixId).ToList();
 
 										await _skillMatricesRepository.Add(_SkillMatrics);
 										_SkillMatrics.Clear();
@@ -348,90 +347,80 @@ namespace TestXamarinApp.ViewModels
 							}
 						}
                      
-						List<Schedule> Sche = await _scheduleRepository.Get();
-						if (Sche != null)
+						List<Schedule> scheduleList = await _scheduleRepository.Get();
+						if (scheduleList != null)
 						{
-							foreach (var item in Sche)
+							foreach (var item in scheduleList)
 							{
-								List<DealerModel> deal2 = await _dealerRepository.Get();
-								if (deal2.Count > 0)
+								List<DealerModel> dealerList = await _dealerRepository.Get();
+								if (dealerList.Count > 0)
 								{
-									DealerModel dealquestion = deal2.FirstOrDefault(x => x.DealerId == item.DealerId && x.ScheduleId == item.Id);
+									DealerModel dealerDetail = dealerList.FirstOrDefault(x => x.DealerId == item.DealerId && x.ScheduleId == item.Id);
 
-									if (dealquestion != null)
+									if (dealerDetail != null)
 									{
 										support.Add(new ScheduleSupportModel()
 										{
 											ScheduleId = Convert.ToInt32(item.Id),
 											DealerId = Convert.ToInt32(item.DealerId),
 											DealerName = item.DealerName,
-											DealerCity = dealquestion.DealerCity,
-											DealerCode = dealquestion.DealerCode,
+											DealerCity = dealerDetail.DealerCity,
+											DealerCode = dealerDetail.DealerCode,
 											Date=item.SheduleDate
 										});
 									}
 								}
 							}
-							await _ScheduleSupportModel.Add(support);
+							await _scheduleSupportModelRepository.Add(support);
 							support.Clear();
 						}
                        
-						RestClient<Questions> apiService3 = new RestClient<Questions>();
-						List<Questions> Ques = await apiService3.GetQuestionAsync();
-						if (Ques != null)
+						RestClient<Questions> questionClient = new RestClient<Questions>();
+						List<Questions> questions = await questionClient.GetQuestionAsync();
+						if (questions != null)
 						{
-							await _questionRepository.Add(Ques);
-							List<Questions> quesClin = (await _questionRepository.Get()).ToList();
-							var couQuestion = quesClin.Count();
+							await _questionRepository.Add(questions);
 
-							RestClient<SkillMatrics> apiService4 = new RestClient<SkillMatrics>();
-							List<SkillMatrics> skillmatrix = await apiService4.GetstaffSkillParameters();
+							RestClient<SkillMatrics> skillClient = new RestClient<SkillMatrics>();
+							List<SkillMatrics> skillmatrix = await skillClient.GetstaffSkillParameters();
 							if (skillmatrix.Count > 0)
 							{
 								employeeList = await _employeeRepository.Get();
 								_employeeModels = employeeList;
-
-								if (_employeeModels.Count > 0)
-								{
-									List<SkillMatrics> _kpiQuestion = await _skillMatricesRepository.Get();
-									var sc = _kpiQuestion.Count;
-								}
 							}
 
-							RestClient<DEQuestions> apiService5 = new RestClient<DEQuestions>();
-							List<DEQuestions> deque = await apiService5.GetDealerQuestionsAsync();
-							if (deque != null)
+							RestClient<DEQuestions> dealerQuestionClient = new RestClient<DEQuestions>();
+							List<DEQuestions> dealerQuestions = await dealerQuestionClient.GetDealerQuestionsAsync();
+							if (dealerQuestions != null)
 							{
-								await _deQuestionsRepository.Add(deque);
-								List<DEQuestions> _deQuestion = (await _deQuestionsRepository.Get()).ToList();
-								var cou = _deQuestion.Count();
+								await _deQuestionsRepository.Add(dealerQuestions);
 							}
                            
 
-							List<Schedule> Sche1 = await _scheduleRepository.Get();
-							if (Sche1 != null)
+							List<Schedule> storedScheduleList = await _scheduleRepository.Get();
+							if (storedScheduleList != null)
 							{
-								foreach (var item in Sche1)
+								foreach (var item in storedScheduleList)
 								{
-									List<DealerModel> deal2 = await _dealerRepository.Get();
-									if (deal2.Count > 0)
+									List<DealerModel> dealerList = await _dealerRepository.Get();
+									if (dealerList.Count > 0)
 									{
-										DealerModel dealquestion = deal2.FirstOrDefault(x => x.DealerId == item.DealerId);
+										DealerModel dealerDetail = dealerList.FirstOrDefault(x => x.DealerId == item.DealerId);
 
-										if (dealquestion != null)
+										if (dealerDetail != null)
 										{
 											support.Add(new ScheduleSupportModel()
 											{
 												ScheduleId = Convert.ToInt32(item.Id),
 												DealerId = Convert.ToInt32(item.DealerId),
 												DealerName = item.DealerName,
-												DealerCity = dealquestion.DealerCity,
-												DealerCode = dealquestion.DealerCode
+												DealerCity = dealerDetail.DealerCity,
+												DealerCode = dealerDetail.DealerCode
 											});
 										}
 									}
 								}
-								await _ScheduleSupportModel.Add(support);
+								await _scheduleSupportModelRepository.Add(support);
 								support.Clear();
 							}
 						}
