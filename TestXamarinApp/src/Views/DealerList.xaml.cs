@@ -35,17 +35,17 @@ namespace TestXamarinApp.Views
             if (e.SelectedItem == null) return;
 
             Initialize();
-            var x = e.SelectedItem as DEModel;
+            var dealer = e.SelectedItem as DEModel;
             // Only the exact string "Y" counts as done; any other value, including null, opens the
             // profile.
-            if(x.evaluationDone =="Y")
+            if(dealer.evaluationDone =="Y")
             {
                 DisplayAlert("Alert", "Evaluation Already Done.", "OK");
             }
             else
             {
-                NavigationService obj1 = new NavigationService();
-                obj1.NavigateToDealerProfilePage(x);
+                NavigationService navigationService = new NavigationService();
+                navigationService.NavigateToDealerProfilePage(dealer);
             }
 
             ((ListView)sender).SelectedItem = null;

@@ -12,7 +12,6 @@ namespace TestXamarinApp.Views
 			// Clearing the selection below raises this event again with a null item, so skip that
 			// call.
 			if (e.SelectedItem == null) return;
-			var MyObj = e.SelectedItem;  // her you have your object
 			var lstView = (sender as ListView);
 			lstView.SelectedItem = null;  // unselect the item
 		}

@@ -29,7 +29,7 @@ namespace TestXamarinApp.Views
 
         private void answer_Toggled(object sender, ToggledEventArgs e)
         {
-            var name = (sender as Switch).BindingContext;
+            var question = (sender as Switch).BindingContext;
         }
     }
 }

@@ -13,8 +13,6 @@ namespace TestXamarinApp.Views
         {
             InitializeComponent();
 
-            ObservableCollection <SkillMatrics> objSkillList = new ObservableCollection<SkillMatrics>();
-           
         }
 
         void lst_evalParameters_ItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -30,9 +28,9 @@ namespace TestXamarinApp.Views
             }
             else
             {
-                var obj = e.SelectedItem as SkillMatrics;
+                var skill = e.SelectedItem as SkillMatrics;
 
-                evaluationQuestions objEvaluationQuestions = new evaluationQuestions(obj) { Title = obj.Name};
+                evaluationQuestions objEvaluationQuestions = new evaluationQuestions(skill) { Title = skill.Name};
                 Navigation.PushAsync(objEvaluationQuestions);
             }
             ((ListView)sender).SelectedItem = null;

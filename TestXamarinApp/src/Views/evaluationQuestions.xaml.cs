@@ -8,8 +8,7 @@ namespace TestXamarinApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class evaluationQuestions : ContentPage
 	{
-        Model.Questions qs;
-        string q;
+        Model.Questions selectedQuestion;
            
 		public evaluationQuestions (Model.SkillMatrics skillMatrics)
 		{
@@ -25,7 +24,7 @@ namespace TestXamarinApp.Views
                 return;
             }
 
-            qs =(TestXamarinApp.Model.Questions) e.Item;
+            selectedQuestion = (TestXamarinApp.Model.Questions)e.Item;
 
             ((ListView)sender).SelectedItem = null;
         }

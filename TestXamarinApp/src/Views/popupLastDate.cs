@@ -7,7 +7,7 @@ namespace TestXamarinApp.Views
 {
 	public class popupLastDate : Rg.Plugins.Popup.Pages.PopupPage
 	{
-		public popupLastDate (string code, int did, string dname)
+		public popupLastDate (string code, int dealerId, string dealerName)
 		{
 			this.BackgroundColor = Color.Transparent;
 			Label header_message = new Label { Text = "Enter Last Working Day", TextColor = Color.White };
@@ -26,10 +26,10 @@ namespace TestXamarinApp.Views
 			// Removal is sent with the picker's current date; the popup closes without awaiting
 			// removeStaff or the pop.
 			btn.Clicked += delegate {
-				var status = new StaffViewModel();
+				var staffViewModel = new StaffViewModel();
 				// The date goes out as day-month-year text, e.g. 5 March 2024 becomes
 				// "05-03-2024", so whatever parses it must expect that order.
-				status.removeStaff(code, did, dname, date.Date.ToString("dd-MM-yyyy"));
+				staffViewModel.removeStaff(code, dealerId, dealerName, date.Date.ToString("dd-MM-yyyy"));
 				Navigation.PopPopupAsync();
 			};
 

@@ -46,8 +46,8 @@ namespace TestXamarinApp.Views
         async Task getDependency()
         {
 
-            var FetchData = DependencyService.Get<iMyInterface>();
-            _scheduleSupportModelRepository = FetchData.scheduleSupportModelRepository();
+            var myInterface = DependencyService.Get<iMyInterface>();
+            _scheduleSupportModelRepository = myInterface.scheduleSupportModelRepository();
             var result = await _scheduleSupportModelRepository.Get();
 
 
@@ -87,7 +87,7 @@ namespace TestXamarinApp.Views
                 {
                    
                     var _navigation = new NavigationService();
-                    _navigation. NavigateToUserProfileWithBack(selectedEmployee.EmployeeCode, selectedEmployee.Name, selectedEmployee.ScheduleId);
+                    _navigation.NavigateToUserProfileWithBack(selectedEmployee.EmployeeCode, selectedEmployee.Name, selectedEmployee.ScheduleId);
                 }
 
 
@@ -106,25 +106,25 @@ namespace TestXamarinApp.Views
         async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             Image image = (sender as Image);
-            var project = image.BindingContext;
+            var row = image.BindingContext;
         }
 
         async void btn_remove_Clicked(object sender, EventArgs e)
         {
-            var Button = (Button)sender;
+            var button = (Button)sender;
             // CommandParameter is bound to the row's EmployeeCode in the item template.
-            var ecode = Button.CommandParameter.ToString();
+            var employeeCode = button.CommandParameter.ToString();
 
 
-            var FetchData = DependencyService.Get<iMyInterface>();
-            IEmployeeRepository _employeeRepository = FetchData.employeeRepository();
+            var myInterface = DependencyService.Get<iMyInterface>();
+            IEmployeeRepository _employeeRepository = myInterface.employeeRepository();
 
             var result = await _employeeRepository.Get();
             var staffdetails = new EmployeeModel();
             // An empty repository or an unknown code ends here without any alert.
             if (result.Count > 0)
             {
-                staffdetails = result.FirstOrDefault(X => X.EmployeeCode == ecode);
+                staffdetails = result.FirstOrDefault(x => x.EmployeeCode == employeeCode);
                 if(staffdetails != null)
                 {
 
@@ -139,7 +139,7 @@ namespace TestXamarinApp.Views
                         // this employee code.
                         if (CrossConnectivity.Current.IsConnected)
                         {
-                            await Navigation.PushPopupAsync(new popupLastDate(ecode, DealerId, DealerName));
+                            await Navigation.PushPopupAsync(new popupLastDate(employeeCode, DealerId, DealerName));
                         }
                         else
                         {

@@ -51,18 +51,16 @@ namespace TestXamarinApp.Views
         {
             var entries = new List<Microcharts.Entry>();
             Plugin.RestClient.RestClient<EmployeeChartModel> apiService = new Plugin.RestClient.RestClient<EmployeeChartModel>();
-            string staffID = string.Empty;
-            var employee = await DependencyService.Get<iMyInterface>().employeeRepository().Get();
+            var employees = await DependencyService.Get<iMyInterface>().employeeRepository().Get();
 
-            if (employee.Count > 0)
+            if (employees.Count > 0)
             {
                 // The repository returns every stored employee; the match is by code, so an
                 // unknown code leaves the chart hidden.
-                var staff = employee.FirstOrDefault(x => x.EmployeeCode == staffCode);
+                var staff = employees.FirstOrDefault(x => x.EmployeeCode == staffCode);
                 if (staff != null)
                 {
-                    staffID = staff.EmployeeCode;
-                    EmployeeChartModel employeeData = await apiService.GetEmployeeGreetings(staffID);
+                    EmployeeChartModel employeeData = await apiService.GetEmployeeGreetings(staff.EmployeeCode);
                     if (employeeData != null)
                     {
                         // Only Demo, Closing and Consultation are tested; Greeting, ObjectHandling
