@@ -72,8 +72,8 @@ namespace SqlLiteApp.Standard
         {
             try
             {
-                var exp = await _drabetixContext.jC_KPIModels.FirstOrDefaultAsync(x => x.Id == Id);
-                var state = _drabetixContext.Remove(exp);
+                var already = await _drabetixContext.jC_KPIModels.FirstOrDefaultAsync(x => x.Id == Id);
+                var state = _drabetixContext.Remove(already);
                 bool isDeleted = (state.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
 
@@ -90,9 +90,9 @@ namespace SqlLiteApp.Standard
             try
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
-                var exp = await _drabetixContext.jC_KPIModels.FirstOrDefaultAsync(x => x.Id == jcKPIMonthly.Id);
-                if (exp != null)
-                    if (_drabetixContext.Remove(exp) != null)
+                var already = await _drabetixContext.jC_KPIModels.FirstOrDefaultAsync(x => x.Id == jcKPIMonthly.Id);
+                if (already != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
 
                 if ((await _drabetixContext.AddAsync(jcKPIMonthly)).State == EntityState.Added)

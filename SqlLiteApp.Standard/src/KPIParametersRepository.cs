@@ -77,9 +77,9 @@ namespace SqlLiteApp.Standard
         {
             try
             {
-                var exp = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == Id);
-                var removeEmployeeModel = _drabetixContext.Remove(exp);
-                bool isDeleted = (removeEmployeeModel.State == EntityState.Deleted);
+                var already = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == Id);
+                var state = _drabetixContext.Remove(already);
+                bool isDeleted = (state.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
 
                 return isDeleted;
@@ -95,9 +95,9 @@ namespace SqlLiteApp.Standard
             try
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
-                var exp = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == parameters.Id);
-                if (exp != null)
-                    if (_drabetixContext.Remove(exp) != null)
+                var already = await _drabetixContext.KPIParametersModel.FirstOrDefaultAsync(x => x.Id == parameters.Id);
+                if (already != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
 
                 if ((await _drabetixContext.AddAsync(parameters)).State == EntityState.Added)

@@ -79,8 +79,8 @@ namespace SqlLiteApp.Standard
         {
             try
             {
-                var exp = await _drabetixContext.LoginModel.FirstOrDefaultAsync(x => x.Id == Id);
-                var removeUserModel = _drabetixContext.Remove(exp);
+                var already = await _drabetixContext.LoginModel.FirstOrDefaultAsync(x => x.Id == Id);
+                var removeUserModel = _drabetixContext.Remove(already);
                 bool isDeleted = (removeUserModel.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
 
@@ -97,9 +97,9 @@ namespace SqlLiteApp.Standard
             try
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
-                var exp = await _drabetixContext.LoginModel.FirstOrDefaultAsync(x => x.Id == loginModel.Id);
-                if (exp != null) 
-                    if(_drabetixContext.Remove(exp) != null)
+                var already = await _drabetixContext.LoginModel.FirstOrDefaultAsync(x => x.Id == loginModel.Id);
+                if (already != null) 
+                    if(_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
                 
                 if ((await _drabetixContext.AddAsync(loginModel)).State == EntityState.Added)

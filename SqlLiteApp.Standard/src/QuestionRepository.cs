@@ -32,15 +32,15 @@ namespace SqlLiteApp.Standard
                 {
                     // A row matching all three keys is updated in place, so sending the same list
                     // twice adds no duplicates.
-                    var ss = await _drabetixContext.questions.FirstOrDefaultAsync(x => x.SubParameterId == item.SubParameterId && x.SKillMatrixId == item.SKillMatrixId && x.QuestionId == item.QuestionId);
-                    if (ss != null)
+                    var already = await _drabetixContext.questions.FirstOrDefaultAsync(x => x.SubParameterId == item.SubParameterId && x.SKillMatrixId == item.SKillMatrixId && x.QuestionId == item.QuestionId);
+                    if (already != null)
                     {
-                        ss.SKillMatrixId = item.SKillMatrixId;
-                        ss.QuestionName = item.QuestionName;
-                        ss.SubParameterId = item.SubParameterId;
-                        ss.Type = item.Type;
+                        already.SKillMatrixId = item.SKillMatrixId;
+                        already.QuestionName = item.QuestionName;
+                        already.SubParameterId = item.SubParameterId;
+                        already.Type = item.Type;
 
-                        _drabetixContext.Entry(ss).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                        _drabetixContext.Entry(already).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
                         isAdded = true;
                     }
                     else
@@ -124,12 +124,12 @@ namespace SqlLiteApp.Standard
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
-                var ss = await _drabetixContext.questions.FirstOrDefaultAsync(x => x.Id == user.Id);
-                if (ss != null)
+                var already = await _drabetixContext.questions.FirstOrDefaultAsync(x => x.Id == user.Id);
+                if (already != null)
                 {
                     // The delete is saved first so the insert below does not clash with a tracked
                     // row that has the same key.
-                    if (_drabetixContext.Remove(ss) != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
                 }
                 // add new record

@@ -98,10 +98,10 @@ namespace SqlLiteApp.Standard
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
-                var ss = await _drabetixContext.sA_KPIModels.FirstOrDefaultAsync(x => x.Id == saKPIMonthly.Id);
-                if (ss != null)
+                var already = await _drabetixContext.sA_KPIModels.FirstOrDefaultAsync(x => x.Id == saKPIMonthly.Id);
+                if (already != null)
                 {
-                    if (_drabetixContext.Remove(ss) != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
                 }
                 // add new record

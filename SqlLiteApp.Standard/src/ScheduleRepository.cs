@@ -114,10 +114,10 @@ namespace SqlLiteApp.Standard
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
-                var ss = await _drabetixContext.schedule.FirstOrDefaultAsync(x => x.Id == calender.Id);
-                if (ss != null)
+                var already = await _drabetixContext.schedule.FirstOrDefaultAsync(x => x.Id == calender.Id);
+                if (already != null)
                 {
-                    if (_drabetixContext.Remove(ss) != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
                 }
                 // add new record

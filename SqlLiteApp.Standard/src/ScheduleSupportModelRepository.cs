@@ -115,12 +115,12 @@ namespace SqlLiteApp.Standard
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
                 // first delete record 
-                var ss = await _drabetixContext.scheduleSupport.FirstOrDefaultAsync(x => x.Id == scheduleSupportModels.Id && x.ScheduleId == scheduleSupportModels.ScheduleId);
-                if (ss != null)
+                var already = await _drabetixContext.scheduleSupport.FirstOrDefaultAsync(x => x.Id == scheduleSupportModels.Id && x.ScheduleId == scheduleSupportModels.ScheduleId);
+                if (already != null)
                 {
                     // The delete is saved before the add so the context does not track two
                     // entities with one key.
-                    if (_drabetixContext.Remove(ss) != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
                 }
                 // add new record

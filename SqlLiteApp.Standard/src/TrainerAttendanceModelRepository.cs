@@ -63,8 +63,8 @@ namespace SqlLiteApp.Standard
         {
             try
             {
-                var exp = await _drabetixContext.trainerAttendanceModel.FirstOrDefaultAsync(x => x.Id == Id);
-                var state = _drabetixContext.Remove(exp);
+                var already = await _drabetixContext.trainerAttendanceModel.FirstOrDefaultAsync(x => x.Id == Id);
+                var state = _drabetixContext.Remove(already);
                 bool isDeleted = (state.State == EntityState.Deleted);
                 await _drabetixContext.SaveChangesAsync();
                 return isDeleted;
@@ -80,9 +80,9 @@ namespace SqlLiteApp.Standard
             try
             {
                 using var transaction = await _drabetixContext.Database.BeginTransactionAsync();
-                var exp = await _drabetixContext.trainerAttendanceModel.FirstOrDefaultAsync(x => x.Id == attendance.Id);
-                if (exp != null)
-                    if (_drabetixContext.Remove(exp) != null)
+                var already = await _drabetixContext.trainerAttendanceModel.FirstOrDefaultAsync(x => x.Id == attendance.Id);
+                if (already != null)
+                    if (_drabetixContext.Remove(already) != null)
                         await _drabetixContext.SaveChangesAsync();
 
                 if ((await _drabetixContext.AddAsync(attendance)).State == EntityState.Added)
